@@ -1363,7 +1363,7 @@ public class CharacterScript : MonoBehaviour
 		
 		// In free-move mode, lateral position comes from FreeMove, so lane swipes are ignored
 		// here. Junction turns above still apply.
-		if(m_inpManager.m_inputMode == InputManager.EInputMode.eFreeMove){
+		if(m_inpManager.m_inputMode == InputManager.EInputMode.eAccelerometer){
 			return;
 		}
         

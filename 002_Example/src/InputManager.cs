@@ -129,15 +129,15 @@ public class InputManager : MonoBehaviour {
 		// sources.
 		if (m_charScript.m_isAirMode)
 		{
-			m_charScript.m_fxSources[(int)CharacterScript.EFX.eAntiGravity].Stop();
+			m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eWindLoop].Stop();
 		}
 		if (CharacterScript.s_isMagnetActive)
 		{
-			m_charScript.m_fxSources[(int)CharacterScript.EFX.eMagnet].Stop();
+			m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eMagnetLoop].Stop();
 		}
 		if (m_charScript.m_waterFountain.GetComponent<ParticleSystem>().GetComponent<Renderer>().enabled)
 		{
-			m_charScript.m_fxSources[(int)CharacterScript.EFX.eWaterFountain].Stop();
+			m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eSlideLoop].Stop();
 		}
 
 		m_mainCamera.gameObject.GetComponent<FollowCharacter>().enabled = false;

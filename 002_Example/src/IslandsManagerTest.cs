@@ -197,9 +197,9 @@ public class IslandsManagerTest : MonoBehaviour
         m_seaSides[0].transform.localPosition = new Vector3(0f, 0f, 250f);
         newObj1.name                    = "Obstacle1";
 
-        Transform posChild  = newObj1.transform.FindChild("NextPosition");
-        m_nextPos           = posChild.position;
-        m_nextRot           = posChild.rotation;
+        Transform nextPosChild  = newObj1.transform.FindChild("NextPosition");
+        m_nextPos           = nextPosChild.position;
+        m_nextRot           = nextPosChild.rotation;
 
         InstantiateCoins(newObj1);
         InstantiatePrefabs(newObj1);

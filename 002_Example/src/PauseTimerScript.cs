@@ -66,11 +66,11 @@ public class PauseTimerScript : MonoBehaviour
 				// Looping effect sounds were stopped by the pause, so active states restart them
 				// here.
 				if (m_charScript.m_isAirMode)
-					m_charScript.m_fxSources[(int)CharacterScript.PLAYERFX.PLAYER_AIR_MODE].Play();
+					m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eWindLoop].Play();
 				if (CharacterScript.s_isMagnetActive)
-					m_charScript.m_fxSources[(int)CharacterScript.PLAYERFX.PLAYER_MAGNET].Play();
+					m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eMagnetLoop].Play();
 				if ( m_charScript.m_waterFountain.GetComponent<ParticleSystem>().GetComponent<Renderer>().enabled )
-					m_charScript.m_fxSources[(int)CharacterScript.PLAYERFX.JET_WATER_LOOP].Play();
+					m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eSlideLoop].Play();
 			}
 		}
 		else

@@ -63,7 +63,7 @@ namespace Telrolin.External {
             leaderboardInstance.timeScope = TimeScope.AllTime;
             leaderboardInstance.userScope = UserScope.Global;
             // Ranks 1 to 25, which is at most 25 entries per load.
-            leaderboardInstance.range = new Range(1, 25);
+            leaderboardInstance.range = new UnityEngine.SocialPlatforms.Range(1, 25);
 
             // Sign-in starts at launch, and its result is ignored.
             Social.localUser.Authenticate(ProcessAuthentication);

@@ -1,5 +1,4 @@
 using System;
-using Telrolin.Core;
 using Telrolin.External;
 using UnityEngine;
 
