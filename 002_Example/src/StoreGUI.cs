@@ -48,8 +48,8 @@ public class StoreGUI : MonoBehaviour
 	public GUIStyle m_powersTitleStyle;
 	public Texture m_powerOwnBg;
 	public Texture[] m_powerProgrBgs;
-	public string[] m_powerPrefNames = new string[]{"PowerJump", "PowerCollect","PowerInvincible","PowerDouble",
-													"UpgradeObjExp",	"UpgradeObjMag",	"UpgradeRewind", "NoAds"	};
+	public string[] m_powerPrefNames = new string[]{"HeadstartCount", "RewindCount", "2XLevel", "MagnetLevel", "FlyLevel",
+													"HelmetLevel", "HeadstartLevel", "DoubleCoins", "RemoveRewind", "NoAds"	};
 	
 	public GUIStyle m_haveStrStyle;
 	public GUIStyle m_haveValStyle;
@@ -154,7 +154,6 @@ public class StoreGUI : MonoBehaviour
 			m_btnRects[i].y -= m_btnRects[i].height / 2.0f;
 		}
 		
-		m_activeTab = 0;
 		
 		m_powersPos = Vector2.zero;
 		

@@ -36,6 +36,7 @@ namespace UnityEngine
 		{
 			if (value != null && t.IsInstanceOfType(value)) return value;
 			if (t == typeof(string)) return "";
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			return t.IsValueType ? Activator.CreateInstance(t) : null;
 		}
 
@@ -45,7 +46,7 @@ namespace UnityEngine
 			if (m_className == "java.lang.reflect.Array")
 			{
 				// newInstance(type, length) and set(array, index, value) build Java arrays.
-				if (method == "newInstance") return new AndroidJavaObject("array", new object[Convert.ToInt32(args[1])]);
+				if (method == "newInstance") return new AndroidJavaObject("array", (object)new object[Convert.ToInt32(args[1])]);
 				if (method == "set" && args[0] is AndroidJavaObject arr)
 				{
 					var values = (object[])arr.m_values[0];
@@ -72,12 +73,9 @@ namespace UnityEngine
 		/// <summary>The plugin's answers on a device without billing: a purchase fails, a restore finds nothing.</summary>
 		static void Plugin(string method, object[] args)
 		{
-			string lower = method.ToLowerInvariant();
-			if (!lower.Contains("purchase") && !lower.Contains("restore") && !lower.Contains("buy")) return;
+			string answer = method == "InAppPurchase" ? "InAppPurchaseFailedCallback" : method == "InAppRestore" ? "InAppRestoreCallbackIsReady" : null;
 			GameObject receiver = GameObject.Find("InAppManager");
-			if (receiver == null) return;
-			if (lower.Contains("restore")) receiver.SendMessage("RestoreCompleted", "", SendMessageOptions.DontRequireReceiver);
-			else receiver.SendMessage("PurchaseFailed", "unpaid", SendMessageOptions.DontRequireReceiver);
+			if (answer != null && receiver != null) receiver.SendMessage(answer, "", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

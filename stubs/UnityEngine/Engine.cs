@@ -221,9 +221,10 @@ namespace UnityEngine.SceneManagement
 			AsyncOperation op = m_pendingOp;
 			m_pending = null;
 			PlayerLoop.UnloadScene();
+			Input.SceneLoaded();
 			s_active = new Scene { name = name, buildIndex = s_buildOrder.IndexOf(name) };
 			Time.LevelLoaded();
-			s_builders[name]();
+			PlayerLoop.BuildScene(s_builders[name]);
 			op.isDone = true;
 			Debug.Log("Loaded scene " + name);
 		}

@@ -126,6 +126,7 @@ namespace UnityEngine
 		static List<GuiRecord> s_drawing = new List<GuiRecord>();
 		static readonly HashSet<(int, Rect)> s_pressed = new HashSet<(int, Rect)>();
 		static readonly Stack<Vector2> s_scroll = new Stack<Vector2>();
+		static readonly Stack<Rect> s_clip = new Stack<Rect>(); // the visible screen rect of each open scroll view or group
 		static MonoBehaviour s_owner;
 		static bool s_pressFound;
 		static EventType s_passType;
@@ -160,7 +161,7 @@ namespace UnityEngine
 		{
 			s_owner = mb;
 			matrix = Matrix4x4.identity; color = Color.white; enabled = true;
-			s_scroll.Clear();
+			s_scroll.Clear(); s_clip.Clear();
 		}
 		internal static void EndPass()
 		{
@@ -181,13 +182,17 @@ namespace UnityEngine
 		static void Record(string kind, Rect r, string text, Texture tex)
 		{
 			if (Event.current.type != EventType.Repaint) return;
-			s_drawing.Add(new GuiRecord { kind = kind, rect = ToScreen(r), text = text, texture = tex?.name });
+			Rect s = ToScreen(r);
+			if (s_clip.Count > 0 && !Overlap(s, s_clip.Peek())) return;
+			s_drawing.Add(new GuiRecord { kind = kind, rect = s, text = text, texture = tex?.name });
 		}
+
+		static bool Overlap(Rect a, Rect b) => a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax;
 
 		static bool Hit(Rect r)
 		{
 			Vector2 p = Event.current.mousePosition;
-			return ToScreen(r).Contains(p);
+			return ToScreen(r).Contains(p) && (s_clip.Count == 0 || s_clip.Peek().Contains(p));
 		}
 
 		public static void DrawTexture(Rect r, Texture image) => Record("texture", r, null, image);
@@ -272,16 +277,23 @@ namespace UnityEngine
 		public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text);
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) => BeginScrollView(position, scroll, view, false, false);
+		/// <summary>Clips to position and keeps the scroll within the view, as Unity does.</summary>
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV)
 		{
-			s_scroll.Push(ScrollOffset - position.position + scroll);
+			scroll = new Vector2(Mathf.Clamp(scroll.x, 0, Math.Max(0, view.width - position.width)), Mathf.Clamp(scroll.y, 0, Math.Max(0, view.height - position.height)));
+			BeginGroup(position);
+			s_scroll.Push(s_scroll.Pop() + scroll);
 			return scroll;
 		}
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view, GUIStyle h, GUIStyle v) => BeginScrollView(position, scroll, view);
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV, GUIStyle h, GUIStyle v) => BeginScrollView(position, scroll, view);
-		public static void EndScrollView() { if (s_scroll.Count > 0) s_scroll.Pop(); }
+		public static void EndScrollView() { if (s_scroll.Count > 0) { s_scroll.Pop(); s_clip.Pop(); } }
 		public static void EndScrollView(bool handleScrollWheel) => EndScrollView();
-		public static void BeginGroup(Rect r) => s_scroll.Push(ScrollOffset - r.position);
+		public static void BeginGroup(Rect r)
+		{
+			s_clip.Push(ToScreen(r));
+			s_scroll.Push(ScrollOffset - r.position);
+		}
 		public static void EndGroup() => EndScrollView();
 	}
 

@@ -98,6 +98,9 @@ namespace UnityEngine
 				yield return new Event { type = EventType.KeyDown, keyCode = KeyCode.Escape };
 		}
 
+		/// <summary>A scene load outlasts a tap or a swipe: the rest of it ends during the load, unseen by the new scene.</summary>
+		internal static void SceneLoaded() => s_queue.Clear();
+
 		internal static void Reset()
 		{
 			s_queue.Clear(); s_keysPending.Clear(); s_keysDown.Clear();

@@ -27,6 +27,12 @@ namespace UnityEngine
 		/// <summary>Forgets every object and timer: a fresh engine (tests use it).</summary>
 		public static void Reset()
 		{
+			// The old engine's objects read as destroyed, so statics that hold them (InAppManager.Instance) let go.
+			foreach (GameObject go in s_objects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			s_objects.Clear(); s_destroyQueue.Clear(); s_coroutines.Clear(); s_invokes.Clear();
 			s_fixedAccumulator = 0;
 			Time.Reset(); Input.Reset(); GUI.Reset(); PlayerPrefs.DeleteAll();
@@ -94,9 +100,27 @@ namespace UnityEngine
 
 		// ---- lifecycle -------------------------------------------------------------------
 
+		static bool s_building;
+
 		internal static void ComponentAdded(Component c)
 		{
-			if (c.gameObject.InScene && c.gameObject.activeInHierarchy) Awaken(c);
+			if (!s_building && c.gameObject.InScene && c.gameObject.activeInHierarchy) Awaken(c);
+		}
+
+		/// <summary>
+		/// Runs a scene builder as a scene loads: the objects and their fields are set first, then
+		/// Awake and OnEnable run for every active object, as after deserialization.
+		/// </summary>
+		public static void BuildScene(Action builder)
+		{
+			bool was = s_building;
+			s_building = true;
+			try { builder(); }
+			finally { s_building = was; }
+			if (was) return;
+			foreach (GameObject go in SceneObjects())
+				if (go.activeInHierarchy)
+					foreach (Component c in go.m_components.ToList()) Awaken(c);
 		}
 
 		static void Awaken(Component c)
@@ -109,6 +133,7 @@ namespace UnityEngine
 
 		internal static void HierarchyActivationChanged(GameObject go, bool active)
 		{
+			if (s_building) return;
 			var all = new List<GameObject>();
 			CollectTree(go, all);
 			foreach (GameObject g in all)
@@ -223,6 +248,7 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			Time.Advance(dt);
+			SceneManager.ProcessPendingLoad();
 			Input.BeginFrame();
 
 			foreach (MonoBehaviour mb in Behaviours().Where(b => !b.m_started))
@@ -238,7 +264,7 @@ namespace UnityEngine
 				while (s_fixedAccumulator >= Time.fixedDeltaTime)
 				{
 					s_fixedAccumulator -= Time.fixedDeltaTime;
-					foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Message(mb, "FixedUpdate");
+					foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) Message(mb, "FixedUpdate");
 				}
 			}
 
@@ -259,7 +285,7 @@ namespace UnityEngine
 			foreach (Event e in Input.GuiEvents())
 			{
 				GUI.BeginPass(e);
-				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
+				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
 				GUI.EndPass();
 			}
 
@@ -268,7 +294,6 @@ namespace UnityEngine
 				s_destroyQueue.Remove(d);
 				DestroyNow(d.obj);
 			}
-			SceneManager.ProcessPendingLoad();
 		}
 
 		static bool Live(MonoBehaviour mb) => !mb.m_destroyed && mb.m_enabled && mb.gameObject.activeInHierarchy && mb.gameObject.InScene;
