@@ -45,6 +45,7 @@ public static class MenuScene
 		Screens.Store(out selector);
 		Screens.Settings();
 		Screens.Missions();
+		Screens.Social();
 		Screens.Services();
 
 		GameObject menu = Kit.Obj("MenuObjects");

@@ -34,6 +34,25 @@ public static class Screens
 		});
 	}
 
+	/// <summary>SocialGUI on "SocialGUI", disabled until opened: share, leaderboard, invite, join and the scores list.</summary>
+	public static SocialGUI Social()
+	{
+		return Kit.Add<SocialGUI>(Kit.Obj("SocialGUI"), s =>
+		{
+			s.enabled = false;
+			s.m_borderRect = Border; s.m_bgRect = Bg; s.m_titleRect = Title; s.m_closeRect = Close;
+			s.m_scrollBgRect = Kit.R(-120, 40, 760, 440);
+			s.m_usersScRect = Kit.R(-120, 40, 740, 420);
+			s.m_usersScViewRect = Kit.R(0, 0, 720, 420);
+			s.m_fbJoinRect = Kit.R(-120, 40, 300, 90);
+			s.m_playJoinRect = Kit.R(-120, 150, 300, 90);
+			s.m_fbBtnRect = Kit.R(400, -100, 180, 80);
+			s.m_gcBtnRect = Kit.R(400, 10, 180, 80);
+			s.m_inviteRect = Kit.R(400, 120, 180, 80);
+			s.m_typeBtnRects = new Rect[0];
+		});
+	}
+
 	/// <summary>MissionsGUI on "MissionsGUI", disabled until opened: three mission rows (text, action, check box, skip).</summary>
 	public static MissionsGUI Missions()
 	{

@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start: the menu's objects open their screens, and the main world's run starts.</summary>
+public class HostTests : GameTest
+{
+	static (float x, float y) Button(string tag) => System.Array.Find(MenuScene.Buttons, b => b.tag == tag) is var b ? (b.x, b.y) : default;
+
+	static void TapMenu(string tag)
+	{
+		var (x, y) = Button(tag);
+		Run($"tap {x} {y}");
+	}
+
+	static bool Enabled<T>(string name) where T : Behaviour => GameObject.Find(name).GetComponent<T>().enabled;
+
+	[Theory]
+	[InlineData("MenuSettings", "SettingsGUI", "tap 1048 70")]
+	[InlineData("MenuStore", "StoreGUI", "tap 1048 70")]
+	[InlineData("MenuMissions", "MissionsGUI", "tap 1048 70")]
+	[InlineData("MenuSocial", "SocialGUI", "tap 1048 70")]
+	[InlineData("MenuSettings", "SettingsGUI", "key escape")]
+	[InlineData("MenuSocial", "SocialGUI", "key escape")]
+	public void MenuObjectOpensItsScreenAndCloseReturnsToMenu(string tag, string screen, string close)
+	{
+		Camera menuCamera = Camera.main;
+		TapMenu(tag);
+		Assert.True(GameObject.Find(screen).GetComponent<MonoBehaviour>().enabled);
+		Assert.False(menuCamera.enabled);
+
+		Run(close, "wait 0.1");
+		Assert.False(GameObject.Find(screen).GetComponent<MonoBehaviour>().enabled);
+		Assert.True(menuCamera.enabled);
+		// the menu takes taps again
+		TapMenu("MenuPlay");
+		Assert.True(Enabled<WorldSelector>("WorldSelectorUI"));
+	}
+
+	[Fact]
+	public void WorldSelectorBackButtonReturnsToMenu()
+	{
+		TapMenu("MenuPlay");
+		Run("tap 568 550");
+		Assert.False(Enabled<WorldSelector>("WorldSelectorUI"));
+		TapMenu("MenuSettings");
+		Assert.True(Enabled<SettingsGUI>("SettingsGUI"));
+	}
+
+	[Fact]
+	public void ChoosingMainWorldShowsLoadingThenTheRunScores()
+	{
+		// tips off, so the run is not the tutorial
+		TapMenu("MenuSettings");
+		Run("tap 728 290", "tap 1048 70");
+		Assert.Equal(0, PlayerPrefs.GetInt("TipsState", 1));
+
+		TapMenu("MenuPlay");
+		Input.Tap(298, 320);
+		Host.Frames(1);
+		Assert.True(GameObject.Find("LoadingScreen").activeSelf);
+		Assert.Equal(PlayerPrefs.GetString("CurrentMission1"), GameObject.Find("MissionText1").GetComponent<GUIText>().text);
+
+		Host.Settle();
+		Assert.Equal("MainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		IngameHUD hud = GameObject.Find("IngameHUD").GetComponent<IngameHUD>();
+		Run("wait 2");
+		int early = hud.m_currScore;
+		Run("wait 3");
+		Assert.True(hud.m_currScore > early, $"score {hud.m_currScore} after {early}");
+		Assert.Contains("\"" + hud.m_currScore + "\"", Run("gui"));
+	}
+}
