@@ -116,8 +116,15 @@ public static class MenuScene
 		Kit.Anim(title, "TitleAnimation");
 		Kit.Add<MenuTitleAnimator>(title, t => t.m_playDelay = 5f);
 		GameObject wood = Kit.Obj("MenuWood");
-		Kit.Anim(wood, "ShakeWoodObjMenu");
+		Kit.Anim(wood).AddClip("ShakeWoodObjMenu", 1f, WrapMode.Loop);
 		Kit.Add<ShakeWoodObj>(wood, s => s.m_isMenuAnimation = true);
+		// Islands drift past behind the surfer; the road's start sways from side to side.
+		for (int i = 0; i < 3; i++)
+			Kit.Add<IslandAnimator>(Kit.Obj("MenuIsland" + i, null, new Vector3(i % 2 == 0 ? -40 : 40, 0, 100 + 100 * i)), a => a.m_destroyDistance = 50);
+		GameObject road = Kit.Obj("MenuRoad", null, new Vector3(0, 0, 20));
+		Kit.Add<BezierCurveManager>(road);
+		for (int i = 0; i < 3; i++) Kit.Add<BezierWaypoint>(Kit.Obj("Waypoint" + i, road.transform, new Vector3(0, 0, 50 * i)));
+		Kit.Add<RoadChanger>(road);
 		Kit.Add<PlatformsSwitcher>(Kit.Obj("PlatformsSwitcher"));
 		Kit.Add<DeviceManager>(Kit.Obj("DeviceManager"));
 		Kit.Add<GameManager>(Kit.Obj("GameManager"));

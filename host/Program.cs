@@ -119,12 +119,15 @@ public static class Host
 		return null;
 	}
 
-	/// <summary>What the screen shows: the scene, the GUI drawn in the last frame, and the GUI textures and texts.</summary>
+	/// <summary>What the screen shows: the scene, the GUI drawn in the last frame, the camera's image effects, and the GUI textures and texts.</summary>
 	public static string Screenshot()
 	{
 		var sb = new System.Text.StringBuilder();
 		sb.AppendLine($"scene {SceneManager.GetActiveScene().name}  time {Time.time:F2}  timeScale {Time.timeScale}");
 		foreach (GuiRecord r in GUI.LastFrame) sb.AppendLine("  " + r);
+		if (Camera.main != null)
+			foreach (ImageEffectBase fx in Camera.main.GetComponents<ImageEffectBase>())
+				if (fx.enabled) sb.AppendLine($"  effect   {fx.GetType().Name}");
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GUIElement)))
 		{
 			if (!(o is GUIElement e) || !e.enabled) continue;

@@ -18,6 +18,11 @@ public static class WorldScene
 	static readonly Vector3 s_centre = new Vector3(0.5f, 0.5f, 0);
 	static readonly string[] s_bonusBars = { "2X", "Magnet", "Fly", "Helmet", "Headstart" };
 	static readonly string[] s_powerUps = { "2X", "Magnet", "Wind", "Helmet", "Rewind" };
+	static readonly string[] s_stunts = { "StoneHole", "BridgeHole", "OverBoat", "OverBridge" };
+	// What the islands' spots and kite triggers refer to, made anew with each world.
+	static GameObject[] s_bonusItems;
+	static GameObject s_dcPart;
+	static Transform s_kitePos;
 
 	// The hints of the five tutorial islands, the last one ending the tutorial.
 	static readonly Tip[][] s_tips =
@@ -61,6 +66,7 @@ public static class WorldScene
 		GameObject kiteParent = Kit.Obj("KiteParent", rotator);
 		Kit.Add<FollowPoint>(kiteParent);
 		GameObject kiteAnimator = Kit.Obj("KiteAnimator", kiteParent.transform);
+		s_kitePos = kiteAnimator.transform;
 		Kit.Anim(kiteAnimator, "KiteTurnLeft", "KiteTurnRight").AddClip("KiteShake", 1f, WrapMode.Loop);
 		GameObject kite = Kit.Obj("Kite", kiteAnimator.transform, new Vector3(0, 12, 8), "Kite");
 		kite.AddComponent<MeshFilter>();
@@ -89,6 +95,13 @@ public static class WorldScene
 		drop.SetActive(false);
 		GameObject blink = Kit.Obj("CoinBlink");
 		blink.AddComponent<MeshRenderer>().enabled = false;
+		// The sky rides above the mover, its clouds scrolling; the coins' material flips its frames.
+		GameObject clouds = Kit.Obj("Clouds");
+		clouds.AddComponent<MeshRenderer>();
+		Kit.Add<CloudAnimatorScript>(clouds, c => c.m_speed = 0.05f);
+		Kit.Add<ApplyTransform>(clouds, a => { a.m_targetObject = mover.transform; a.m_localOffset = new Vector3(0, 150, 0); a.m_useLocalTransform = true; });
+		Material coinMaterial = new Material(Shader.Find("Diffuse")) { name = "Coin" };
+		Kit.Add<CoinAnimatorScript>(Kit.Obj("CoinAnimator"), c => { c.m_targetMaterial = coinMaterial; c.m_targetTextures = Kit.Texs("Coin", 8); });
 
 		// The HUD's GUITextures: bonus bars (hidden until a bonus runs), the legacy labels that
 		// CharacterScript only scales (IngameHUD draws the score), the daily challenge, the countdown.
@@ -194,13 +207,15 @@ public static class WorldScene
 			m.m_parentObj = islands;
 			m.m_charScript = cs;
 			m.m_seaSides = seas;
-			m.m_coinPrefab = Kit.Prefab("Coin", c => Bonus(c, "Coin"));
+			m.m_coinPrefab = Kit.Prefab("Coin", c => { Bonus(c, "Coin"); c.GetComponent<Renderer>().sharedMaterial = coinMaterial; Kit.Add<CoinsTransporter>(c); });
+			s_bonusItems = s_powerUps.Select(p => Kit.Prefab(p + "Bonus", b => Bonus(b, p))).ToArray();
+			s_dcPart = Kit.Prefab("DCPart", d => Bonus(d, "DCPart"));
 			m.m_prefabs = new List<GameObject>();
 			m.m_frozenMaterials = new Material[0];
 			m.m_tutorialObs = s_tips.Select((tips, i) => Island("Tutorial" + i, island => Tips(island, tips))).ToArray();
 			m.m_tutorialCount = s_tips.Length;
 			m.m_level1Obs = Level(1);
-			m.m_level2Obs = Level(2);
+			m.m_level2Obs = Level(2).Append(Island("Level2_90", island => Junction(island, island.transform))).ToArray();
 			m.m_level3Obs = Level(3);
 			m.m_level4Obs = Level(4);
 			m.m_level5Obs = Level(5);
@@ -229,7 +244,7 @@ public static class WorldScene
 		cs.m_wateDropTrigger = drop;
 		cs.m_coinBlink = blink;
 		cs.m_inAirObj = Kit.Obj("InAirPos", rotator).transform;
-		cs.m_coinsPosObj = Kit.Obj("CoinsPos", rotator).transform;
+		cs.m_coinsPosObj = Kit.Add<FollowXAxis>(Kit.Obj("CoinsPos", rotator), f => f.m_targetObj = character.transform).transform;
 		cs.m_swipeLerpTime = 10;
 		cs.m_charBones = new Rigidbody[13];
 		cs.m_charBiped = new Transform[Prefabs.BipedCount];
@@ -283,8 +298,20 @@ public static class WorldScene
 				Kit.Add<BezierControlPoint>(Kit.Obj(side.ToString(), waypoint.transform, new Vector3(0, 0, side == BezierControlPointSide.Left ? -50 : 50)), p => p.m_side = side);
 		}
 		Kit.Obj("NextPosition", island.transform, new Vector3(0, 0, c_islandLength));
+		GameObject plane = Kit.Obj("Road", island.transform);
+		plane.AddComponent<MeshFilter>().sharedMesh = RoadMesh();
+		plane.AddComponent<MeshRenderer>();
+		Kit.Add<RoadPlaneBender>(plane, b => b.m_isDirty = true);
 		Kit.Obj("Obstacles", island.transform);
 		Kit.Obj("BonucesParent", island.transform);
+		// The island fades in as it is laid; its plants (off on weak devices) and a boat stand aside.
+		GameObject ground = Kit.Obj("IslandMesh", island.transform);
+		ground.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Island", color = new Color(0.9f, 0.8f, 0.6f) };
+		Kit.Add<AppearObject>(ground);
+		Kit.Add<PlantsScript>(Kit.Obj("Plants", island.transform, new Vector3(30, 0, 100)));
+		GameObject boat = Kit.Obj("Boat", island.transform, new Vector3(-30, 0, 200));
+		Kit.Box(boat, new Vector3(4, 2, 8));
+		Kit.Add<BoatStatsScript>(boat);
 		fill(island);
 	});
 
@@ -297,8 +324,80 @@ public static class WorldScene
 		Transform row = Kit.Obj("CoinRow", island.transform.Find("BonucesParent"), new Vector3(Lane(j + 2), 1, 40)).transform;
 		for (int k = 0; k < 5; k++) Kit.Obj("Spot" + k, row, new Vector3(0, 0, k * 8));
 		string powerUp = s_powerUps[(level + j) % s_powerUps.Length];
+		if (level == 1)
+		{
+			// The opening islands are built whole, so their own scripts run: their obstacles show one
+			// every half second (the palm grove last), fading with the distance from the camera.
+			Kit.Add<ApplyFade>(island);
+			Kit.Add<ShowObstaclesScript>(island);
+			GameObject grove = Kit.Obj("PalmGrove", obstacles, new Vector3(-20, 0, 260));
+			for (int k = 0; k < 2; k++)
+			{
+				GameObject tree = Kit.Obj("Tree" + k, grove.transform, new Vector3(0, 0, k * 10));
+				tree.AddComponent<MeshRenderer>();
+				Kit.Anim(tree).AddClip("ShakeWoodObj", 1f, WrapMode.Loop);
+				Kit.Add<ShakeWoodObj>(tree);
+			}
+			grove.SetActive(false);
+		}
 		Bonus(Kit.Obj(powerUp + "Bonus", Kit.Obj("PowerUp", island.transform, new Vector3(Lane(j), 1, 170)).transform), powerUp);
+		// BonusManager's spots, one in each lane; what the tricks and the kite pass.
+		Transform spots = Kit.Add<BonusManager>(Kit.Obj("BonusManager", island.transform, new Vector3(0, 1, 260)), b => b.m_randomMax = 1).transform;
+		for (int k = 0; k < 3; k++)
+			Kit.Add<BonusSpot>(Kit.Obj("BonusSpot" + k, spots, new Vector3(Lane(k), 0, 0)), b => { b.m_bonusPrefabs = s_bonusItems; b.m_dcPartPrefab = s_dcPart; });
+		Tricks(island.transform, Lane(j), s_stunts[(level + j) % s_stunts.Length]);
 	})).ToArray();
+
+	// A road plane of two vertex rows, from its far end (first) to its near end, centred on the island's start.
+	static Mesh RoadMesh()
+	{
+		const int rows = 11;
+		var vertices = new Vector3[rows * 2];
+		for (int i = 0; i < vertices.Length; i++)
+			vertices[i] = new Vector3(i % 2 == 0 ? -7 : 7, 0, c_islandLength / 2 - i / 2 * c_islandLength / (rows - 1));
+		return new Mesh { name = "Road", vertices = vertices };
+	}
+
+	// A junction: the road runs straight to a right-angle turn at 150, heads east and bends back
+	// north 80 to the right, where the next island starts. Each turn has its swipe trigger (under
+	// the group at the island's origin) and the control point where the turn ends.
+	static void Junction(GameObject island, Transform group)
+	{
+		Transform road = island.transform.Find("RoadCurve");
+		Vector3[] points = { Vector3.zero, new Vector3(0, 0, 150), new Vector3(80, 0, 300) };
+		Vector3[] lefts = { new Vector3(0, 0, -50), new Vector3(0, 0, 150), new Vector3(80, 0, 150) };
+		Vector3[] rights = { new Vector3(0, 0, 50), new Vector3(80, 0, 150), new Vector3(80, 0, 350) };
+		for (int i = 0; i < 3; i++)
+		{
+			Transform waypoint = road.GetChild(i);
+			waypoint.localPosition = points[i];
+			waypoint.Find("Left").localPosition = lefts[i] - points[i];
+			waypoint.Find("Right").localPosition = rights[i] - points[i];
+		}
+		island.transform.Find("NextPosition").localPosition = points[2];
+		SwipeTrigger(group, "SwipeTriggerRight", new Vector3(0, 0, 125), SwipeTriggerHandler.Orientation.eRight, new Vector3(0, 0, 150));
+		SwipeTrigger(group, "SwipeTriggerLeft", new Vector3(60, 0, 158), SwipeTriggerHandler.Orientation.eLeft, new Vector3(78, 0, 158));
+	}
+
+	static void SwipeTrigger(Transform group, string name, Vector3 position, SwipeTriggerHandler.Orientation orientation, Vector3 turnEnd)
+	{
+		GameObject trigger = Kit.Obj(name, group, position);
+		Kit.Box(trigger, new Vector3(20, 10, 20), true);
+		Transform control = Kit.Obj(name + "Point", group, turnEnd).transform;
+		Kit.Add<SwipeTriggerHandler>(trigger, h => { h.m_orientation = orientation; h.m_controlPoint = control; });
+	}
+
+	// What the tricks and the kite pass: a springboard before the rock (lane x), a slide window and
+	// a stunt trigger tagged with its stunt, the kite's trigger above them, and the palms' jump.
+	static void Tricks(Transform island, float x, string stunt)
+	{
+		Transform group = Kit.Obj("Tricks", island).transform;
+		Kit.Box(Kit.Add<SpringboardScript>(Kit.Obj("Springboard", group, new Vector3(x, 0, 100))).gameObject, new Vector3(4, 1, 6));
+		Kit.Box(Kit.Add<DodgeTriggerScript>(Kit.Obj("DodgeTrigger", group, new Vector3(0, 0, 190))).gameObject, new Vector3(20, 10, 20), true);
+		Kit.Box(Kit.Add<StatsTriggerScript>(Kit.Obj(stunt, group, new Vector3(0, 0, 200), stunt)).gameObject, new Vector3(20, 10, 2), true);
+		Kit.Box(Kit.Add<KiteMoveTriggerScript>(Kit.Obj("KiteTrigger", group, new Vector3(0, 12, 200)), k => { k.m_kitePos = s_kitePos; k.m_kiteHeightInTrigger = 6; }).gameObject, new Vector3(20, 6, 20), true);
+		Kit.Box(Kit.Add<StatsTriggerScript>(Kit.Obj("BetweenPalms", group, new Vector3(0, 0, 220), "BetweenPalms")).gameObject, new Vector3(20, 10, 2), true);
+	}
 
 	static void Obstacle(Transform parent, string name, string tag, float x, float z)
 	{
@@ -317,7 +416,8 @@ public static class WorldScene
 		Kit.Add<BonusItemScript>(go);
 	}
 
-	// A tutorial island's hint triggers (named after their hint), spread along its road.
+	// A tutorial island's hint triggers (named after their hint), spread along its road; the
+	// avoid hint's island has a rock to avoid.
 	static void Tips(GameObject island, Tip[] tips)
 	{
 		Transform group = Kit.Obj("Tips", island.transform).transform;
@@ -327,7 +427,9 @@ public static class WorldScene
 			GameObject trigger = Kit.Obj(tip.ToString().Substring(1), group, new Vector3(0, 0, 60 + i * 80));
 			Kit.Box(trigger, new Vector3(20, 10, 2), true);
 			Kit.Add<TutorialTriggerScript>(trigger, t => t.m_tutorialType = tip);
-			if (tip == Tip.eSwipeLRAvoid) Kit.Obj("SwipeTriggers", group);
+			if (tip != Tip.eSwipeLRAvoid) continue;
+			Junction(island, Kit.Obj("SwipeTriggers", group).transform);
+			Obstacle(island.transform.Find("Obstacles"), "Rock", "MedObstacle", 0, 120);
 		}
 	}
 }

@@ -44,4 +44,11 @@ public class InAppTests : GameTest
 		Assert.Empty(m_answers);
 		Assert.Contains(UnityEngine.AndroidJavaObject.CallLog, l => l.Contains("InAppRequestProducts([\"double_coins\"])"));
 	}
+
+	[Fact]
+	public void ConsumedProductReachesTheBridge()
+	{
+		InAppManager.Instance.Consumed("coin_pack_1");
+		Assert.EndsWith("InAppConsumed(\"coin_pack_1\")", UnityEngine.AndroidJavaObject.CallLog[UnityEngine.AndroidJavaObject.CallLog.Count - 1]);
+	}
 }

@@ -70,7 +70,7 @@ public class DCCompletionScript : MonoBehaviour
 			PlayerPrefs.SetInt("RewindCount", PlayerPrefs.GetInt("RewindCount", 0) + 2);
 			break;
 		case 3:
-			PlayerPrefs.SetInt("TemporaryMultiplier", PlayerPrefs.GetInt("TemporaryMultiplier", 0) + 5);
+			PlayerPrefs.SetInt("BonusMultiplier", PlayerPrefs.GetInt("BonusMultiplier", 0) + 5);
 			break;
 		case 4:
 			PlayerPrefs.SetInt("HeadstartCount", PlayerPrefs.GetInt("HeadstartCount", 0) + 3);

@@ -359,7 +359,7 @@ public class GameoverGUI : MonoBehaviour
 				if (Event.current.type == EventType.Used)
 				{
 						if (FB.IsLoggedIn)
-						FB.FeedShare(string.Empty, new Uri(SocialGUI.s_ogObjUrl), string.Format("I have scored {0} points!", PlayerPrefs.GetInt("Old_Score", 0)), string.Empty, string.Empty, null, string.Empty);
+						FB.FeedShare(string.Empty, new Uri(SocialGUI.s_ogObjUrl), string.Format("I have scored {0} points!", PlayerPrefs.GetInt("Old_Score", 0)), string.Empty, string.Empty, null, string.Empty, FeedCallback);
 				}
 				else
 				{

@@ -17,10 +17,8 @@ public class MenuCharacterAnimator : MonoBehaviour
     #region Private Methods
     private void PlayRandomAnim()
     {
-        // The int Random.Range excludes its upper bound, so the last name in m_animNames is never
-        // chosen when there are two or more.
         string tempName     = m_animNames.Length > 1 ? 
-            m_animNames[Random.Range(0, m_animNames.Length - 1)] :
+            m_animNames[Random.Range(0, m_animNames.Length)] :
             m_animNames[0];
 
         GetComponent<Animation>().Stop();

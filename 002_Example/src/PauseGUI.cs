@@ -381,10 +381,11 @@ public class PauseGUI : MonoBehaviour {
 	}
 	
 	public void MessageButtonPressed(string arg) {
-		if(arg == "Yes") {
-			// The short delay lets the native dialog close before the store opens; Invoke looks
-			// the method up by name, so renaming OpenStore breaks this call.
-			Invoke("OpenStore", 0.25f);
+		// Dialog results reach every screen that can ask; only the showing one answers.
+		if(arg == "Yes" && enabled) {
+			// The game is paused (timeScale 0), so a delayed Invoke would never run: the store
+			// opens at once.
+			OpenStore();
 		}
 	}
 }

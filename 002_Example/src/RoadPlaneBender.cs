@@ -63,7 +63,7 @@ public class RoadPlaneBender : MonoBehaviour
 		{
 			// Vertex z is centred on the plane, so adding half the span turns it into distance
 			// along the curve.
-			Vector3 pos = m_bezierMgr.GetPositionAtDistance(m_initVertices[i].z + distance/2.0f, 0);
+			Vector3 pos = transform.InverseTransformPoint(m_bezierMgr.GetPositionAtDistance(m_initVertices[i].z + distance/2.0f, 0));
 			workVertices[i].x = pos.x + 1.2f * m_initVertices[i].x;
 			workVertices[i].z = pos.z;
         }
@@ -111,7 +111,7 @@ public class RoadPlaneBender : MonoBehaviour
 			rot.eulerAngles = rotEuler;
 			child.localRotation = rot;
 			
-			child.localPosition = new Vector3( pos.x + child.localPosition.x, child.localPosition.y, pos.z );
+			child.position = new Vector3( pos.x + child.localPosition.x, child.localPosition.y, pos.z );
 		}
 		
 		Transform bonusesParent = transform.parent.FindChild("BonucesParent");

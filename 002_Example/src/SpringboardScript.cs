@@ -8,10 +8,10 @@ public class SpringboardScript : MonoBehaviour
 
 	private void OnCollisionEnter(Collision other)
 	{
-		// Only the character's trigger object receives the message.
+		// The character's trigger object hands the message to the character above it.
 		if (other.gameObject.tag == "CharacterTrigger")
 		{
-			other.gameObject.SendMessage("DisableWaterParticle");
+			other.transform.parent.SendMessage("DisableWaterParticle");
 		}
 	}
 }

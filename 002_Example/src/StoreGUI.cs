@@ -99,7 +99,7 @@ public class StoreGUI : MonoBehaviour
 															"Increased oxygen", "Extra +10% coins, increased oxygen",
 															"Collect coins trail", string.Empty, string.Empty, string.Empty };
 	
-	public int[] m_boardPrices				= new int[] { 10, 25, 30, 40, 60, -1, -2, 40, 40, 60, 80, 80 };
+	public int[] m_boardPrices				= new int[] { 10, 25, 30, 40, 60, 60, 80, 40, 40, -1, 80, -2 };
 	public string[] m_boardAbilities		= new string[] { "More powerful space jump" };
 	
 	public int[] m_kitePrices				= new int[] { 15, 25, 40, 50, 65, -3, 100, 50, 70, 100 };
@@ -107,8 +107,8 @@ public class StoreGUI : MonoBehaviour
 
 	private string[] m_powerPriceTitles;
 	private string[] m_specialPriceTitles;
-	public string[] m_restorePrefNames				= new string[]{ "BoardSpecial", "BoardBath",
-																	"KiteSpecial", "KiteSpeed"};
+	public string[] m_restorePrefNames				= new string[]{ "DoubleCoins", "RemoveRewind", "NoAds",
+																	"Board9Unlocked", "Board11Unlocked", "Kite5Unlocked"};
 	
 	public GameObject m_parentObj;
 	

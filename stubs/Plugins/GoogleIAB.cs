@@ -44,6 +44,13 @@ public static class GoogleIABManager
 	internal static void RaisePurchaseFailed(string error) => purchaseFailedEvent?.Invoke(error);
 	internal static void RaiseConsumeSucceeded(GooglePurchase p) => consumePurchaseSucceededEvent?.Invoke(p);
 	internal static void RaiseConsumeFailed(string error) => consumePurchaseFailedEvent?.Invoke(error);
+
+	internal static void ClearListeners()
+	{
+		billingSupportedEvent = null; billingNotSupportedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+		purchaseCompleteAwaitingVerificationEvent = null; purchaseSucceededEvent = null; purchaseFailedEvent = null;
+		consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null;
+	}
 }
 
 public static class GoogleIAB
@@ -101,10 +108,11 @@ public static class GoogleIAB
 		GoogleIABManager.RaiseInventory(purchases ?? new List<GooglePurchase>(), skus ?? new List<GoogleSkuInfo>());
 	}
 
-	/// <summary>Test hook: forgets the owned purchases.</summary>
+	/// <summary>Test hook: forgets the owned purchases and the listeners (a reset engine's objects never unsubscribe).</summary>
 	public static void Reset()
 	{
 		s_owned.Clear();
+		GoogleIABManager.ClearListeners();
 		Initialized = false;
 	}
 }

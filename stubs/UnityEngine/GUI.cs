@@ -17,6 +17,7 @@ namespace UnityEngine
 		public EventType type { get; set; }
 		public Vector2 mousePosition { get; set; }
 		public KeyCode keyCode { get; set; }
+		public char character { get; set; }
 		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag;
 		internal bool m_held;
 		public void Use() => type = EventType.Used;
@@ -125,6 +126,7 @@ namespace UnityEngine
 	{
 		static List<GuiRecord> s_drawing = new List<GuiRecord>();
 		static readonly HashSet<(int, Rect)> s_pressed = new HashSet<(int, Rect)>();
+		static (int, Rect)? s_focus; // the text field that a tap gave the keyboard
 		static readonly Stack<Vector2> s_scroll = new Stack<Vector2>();
 		static readonly Stack<Rect> s_clip = new Stack<Rect>(); // the visible screen rect of each open scroll view or group
 		static MonoBehaviour s_owner;
@@ -145,7 +147,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_drawing = new List<GuiRecord>(); LastFrame = new List<GuiRecord>(); s_pressed.Clear();
+			s_drawing = new List<GuiRecord>(); LastFrame = new List<GuiRecord>(); s_pressed.Clear(); s_focus = null;
 			matrix = Matrix4x4.identity; color = Color.white; skin = new GUISkin();
 		}
 
@@ -273,7 +275,16 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static string TextField(Rect r, string text) { Record("field", r, text, null); return text; }
+		/// <summary>A tap gives the field the keyboard; typed characters then add to its text.</summary>
+		public static string TextField(Rect r, string text)
+		{
+			Record("field", r, text, null);
+			Event e = Event.current;
+			var key = (s_owner?.GetInstanceID() ?? 0, ToScreen(r));
+			if (e.type == EventType.MouseDown && Hit(r) && !s_pressFound) { s_pressFound = true; s_focus = key; e.Use(); }
+			else if (e.type == EventType.KeyDown && e.character != '\0' && s_focus == key) { text += e.character; e.Use(); }
+			return text;
+		}
 		public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text);
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) => BeginScrollView(position, scroll, view, false, false);

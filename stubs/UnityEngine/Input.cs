@@ -30,6 +30,7 @@ namespace UnityEngine
 
 		static readonly Queue<FrameInput> s_queue = new Queue<FrameInput>();
 		static readonly HashSet<KeyCode> s_keysPending = new HashSet<KeyCode>();
+		static string s_typedPending = "", s_typed = "";
 		static HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static FrameInput s_current = new FrameInput();
 		static Vector2 s_guiPoint;
@@ -73,6 +74,9 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode k) => s_keysPending.Add(k);
 
+		/// <summary>Text typed on the keyboard, delivered to the GUI in the next frame.</summary>
+		public static void Type(string text) => s_typedPending += text;
+
 		static FrameInput Frame(Vector2 pos, Vector2 delta, TouchPhase phase, int mouse, EventType gui, float gx, float gy)
 		{
 			var f = new FrameInput { touch = new Touch { position = pos, deltaPosition = delta, phase = phase, tapCount = 1 }, mouse = mouse };
@@ -85,6 +89,8 @@ namespace UnityEngine
 		{
 			s_keysDown = new HashSet<KeyCode>(s_keysPending);
 			s_keysPending.Clear();
+			s_typed = s_typedPending;
+			s_typedPending = "";
 			s_current = s_queue.Count > 0 ? s_queue.Dequeue() : new FrameInput { guiEvents = { EventType.Repaint } };
 			if (s_current.touch.HasValue) mousePosition = s_current.touch.Value.position;
 		}
@@ -96,6 +102,8 @@ namespace UnityEngine
 				yield return new Event { type = t, mousePosition = gui, m_held = s_current.mouse == 2 };
 			if (s_keysDown.Contains(KeyCode.Escape))
 				yield return new Event { type = EventType.KeyDown, keyCode = KeyCode.Escape };
+			foreach (char c in s_typed)
+				yield return new Event { type = EventType.KeyDown, character = c };
 		}
 
 		/// <summary>A scene load outlasts a tap or a swipe: the rest of it ends during the load, unseen by the new scene.</summary>
@@ -104,6 +112,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_queue.Clear(); s_keysPending.Clear(); s_keysDown.Clear();
+			s_typedPending = s_typed = "";
 			s_current = new FrameInput();
 			acceleration = new Vector3(0, 0, -1);
 		}

@@ -282,9 +282,20 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) Message(mb, "LateUpdate");
 
+			bool painted = false;
 			foreach (Event e in Input.GuiEvents())
 			{
 				GUI.BeginPass(e);
+				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
+				GUI.EndPass();
+				painted |= e.type == EventType.Repaint;
+			}
+			// The frame that asks for a scene load is painted before the load, with what it switched
+			// on: that picture stays on screen while the scene loads.
+			if (SceneManager.m_pending != null && !painted)
+			{
+				foreach (MonoBehaviour mb in Behaviours().Where(b => !b.m_started && Live(b))) { mb.m_started = true; Message(mb, "Start"); }
+				GUI.BeginPass(new Event { type = EventType.Repaint, mousePosition = new Vector2(-1, -1) });
 				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
 				GUI.EndPass();
 			}

@@ -99,7 +99,7 @@ namespace UnityEngine.SocialPlatforms
 		protected readonly LocalUser m_user = new LocalUser();
 		public ILocalUser localUser => m_user;
 		public virtual void LoadUsers(string[] ids, Action<IUserProfile[]> callback) =>
-			callback?.Invoke(ids.Where(i => i == m_user.id).Cast<IUserProfile>().ToArray());
+			callback?.Invoke(ids.Where(i => i == m_user.id).Select(i => (IUserProfile)m_user).ToArray());
 		public virtual void ReportProgress(string id, double progress, Action<bool> callback)
 		{
 			Debug.Log($"Social: achievement {id} {progress}%");

@@ -80,8 +80,8 @@ namespace Telrolin.External
 		{
 			Debug.Log("EventLikeUsForOffer");
 			
-			if (onAwardedPointsEvent != null)
-			    onAwardedPointsEvent();
+			if (onLikeUsForOffer != null)
+			    onLikeUsForOffer();
 		}
 		
 		public void EventAwardedPoints(string value)
