@@ -29,13 +29,6 @@ public class DeathTests : GameTest
 
 	static bool Called(string method) => AndroidJavaObject.CallLog.Any(l => l.Contains(method + "("));
 
-	// As on a fresh start: Facebook neither initialised nor logged in.
-	static void FreshFacebook()
-	{
-		FB.Reset();
-		SocialGUI.s_fbInitialized = false;
-	}
-
 	// Rides on until the player reaches the object (the roads run straight ahead).
 	void Reach(string name)
 	{
@@ -120,7 +113,6 @@ public class DeathTests : GameTest
 	[Fact]
 	public void GameOverJoinsFacebookAndListsFriendsScores()
 	{
-		FreshFacebook();
 		World();
 		Run("wait 1", "contact Rock(Clone) Character", c_skip);
 		int best = PlayerPrefs.GetInt("Old_Score");
@@ -131,7 +123,6 @@ public class DeathTests : GameTest
 		Assert.True(FB.IsLoggedIn);
 		Assert.Contains($"\"{FB.LocalUserName}\"", screen);
 		Assert.Contains($"\"{best}\"", screen);
-		FreshFacebook();
 	}
 
 	[Theory]

@@ -9,6 +9,10 @@ public abstract class GameTest : IDisposable
 {
 	protected GameTest()
 	{
+		// the stand-ins and the game's statics as on a fresh start: nothing bought, Facebook not initialised
+		GoogleIAB.Reset();
+		Facebook.Unity.FB.Reset();
+		SocialGUI.s_fbInitialized = false;
 		Host.Start();
 		PlayerLoop.ThrowExceptions = true;
 	}

@@ -12,12 +12,7 @@ using Xunit;
 /// <summary>The social screen, the Facebook actions of the pause and game-over screens, Play Games and the Pay example.</summary>
 public class SocialTests : GameTest
 {
-	public SocialTests()
-	{
-		FB.Reset();
-		SocialGUI.s_fbInitialized = false;
-		AndroidJavaObject.CallLog.Clear();
-	}
+	public SocialTests() => AndroidJavaObject.CallLog.Clear();
 
 	/// <summary>What the commands print, the engine's and the stand-ins' log lines included.</summary>
 	internal static string Output(params string[] commands)

@@ -12,8 +12,6 @@ public class StoreTests : GameTest
 {
 	const string OpenStore = "tap 236 209", BoardsTab = "tap 693 135", Right = "tap 988 540", Left = "tap 148 540", BuyOrSelect = "tap 568 525";
 
-	public StoreTests() => GoogleIAB.Reset();
-
 	static int Pref(string key) => PlayerPrefs.GetInt(key, 0);
 
 	static string Label(string text) => "\"" + text + "\"";
