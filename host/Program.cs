@@ -36,6 +36,8 @@ public static class Host
 			string name = world;
 			SceneManager.Register(name, () => WorldScene.Build(name));
 		}
+		// the Facebook SDK's example screen that the scripts hold (Pay), in a scene of its own
+		SceneManager.Register("PayExample", () => new GameObject("Pay").AddComponent(Type.GetType("Facebook.Unity.Example.Pay, Game")));
 		Prefabs.Register();
 		SceneManager.LoadNow("MenuScene");
 		Frames(2);
@@ -76,7 +78,7 @@ public static class Host
 				return "";
 			case "key":
 				Input.PressKey(a[1].ToLowerInvariant() == "escape" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
-				Frames(1);
+				Frames(2);
 				return "";
 			case "contact":
 				GameObject first = Find(a[1]), other = Find(a[2]);
@@ -88,6 +90,14 @@ public static class Host
 				GameObject target = GameObject.Find(a[1]);
 				if (target == null) return "no such object: " + a[1];
 				target.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : "", SendMessageOptions.DontRequireReceiver);
+				Frames(1);
+				return "";
+			case "type":
+				Input.Type(line.Trim().Substring(5));
+				Frames(2);
+				return "";
+			case "scene":
+				SceneManager.LoadScene(a[1]);
 				Frames(1);
 				return "";
 			case "wait":

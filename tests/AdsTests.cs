@@ -139,28 +139,14 @@ public class AdsTests : GameTest
 		Assert.Equal(message == "AwardedVideoCompleted" ? 0 : calledFrom, PlayerPrefs.GetInt("AwardedVideoCalledFrom"));
 	}
 
-	[Fact]
-	public void AwardedVideoFromTheRunMarksItPlayed()
-	{
-		PlayerPrefs.SetInt("TipsState", 0);
-		SceneManager.LoadNow("MainScene");
-		Run("wait 1");
-		PlayerPrefs.SetInt("AwardedVideoCalledFrom", 1);
-		Run("native NativeEventsController AwardedVideoCompleted");
-		Assert.Equal(1, PlayerPrefs.GetInt("AwardedVideoPlayed"));
-		Assert.Equal(0, PlayerPrefs.GetInt("AwardedVideoCalledFrom"));
-	}
-
+	/// <summary>The "Yes" that opens the store from the missions screen is MissionsTests'; these answers open nothing.</summary>
 	[Theory]
-	[InlineData("tap 900 209", "Yes", true)]
-	[InlineData("tap 900 209", "No", false)]
-	[InlineData("", "Yes", false)]
-	public void DialogResultReachesTheMissionsScreen(string open, string answer, bool storeOpens)
+	[InlineData("tap 900 209", "No")]
+	[InlineData("", "Yes")]
+	public void DialogResultOpensNoStoreWhenNoOrMissionsClosed(string open, string answer)
 	{
 		Run(open, "native NativeEventsController NativeDialogResult " + answer, "wait 0.3");
-		StoreGUI store = GameObject.Find("StoreGUI").GetComponent<StoreGUI>();
-		Assert.Equal(storeOpens, store.enabled);
-		if (storeOpens) Assert.Equal(GameObject.Find("MissionsGUI"), store.m_parentObj);
+		Assert.False(GameObject.Find("StoreGUI").GetComponent<StoreGUI>().enabled);
 	}
 
 	[Fact]

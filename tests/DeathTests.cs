@@ -126,23 +126,26 @@ public class DeathTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(false, 208, "MenuScene")]
-	[InlineData(false, 388, "SettingsGUI")]
-	[InlineData(false, 568, "StoreGUI")]
-	[InlineData(false, 748, "MainScene")]
-	[InlineData(true, 238, "MenuScene")]
-	[InlineData(true, 458, "StoreGUI")]
-	[InlineData(true, 678, "MainScene")]
-	[InlineData(true, 898, "MissionsGUI")]
-	public void PauseAndGameOverButtonsOpenTheirScreens(bool gameOver, int x, string target)
+	[InlineData(false, "208 520", "MenuScene")]
+	[InlineData(false, "388 520", "SettingsGUI")]
+	[InlineData(false, "568 520", "StoreGUI")]
+	[InlineData(false, "748 520", "MainScene")]
+	[InlineData(true, "238 520", "MenuScene")]
+	[InlineData(true, "458 520", "StoreGUI")]
+	[InlineData(true, "678 520", "MainScene")]
+	[InlineData(true, "898 520", "MissionsGUI")]
+	[InlineData(true, "1008 90", "ShowLeaderboard")]
+	public void PauseAndGameOverButtonsOpenTheirScreens(bool gameOver, string at, string target)
 	{
 		World();
 		Run(gameOver ? "contact Rock(Clone) Character" : c_pause, gameOver ? c_skip : "wait 0.1");
 		MonoBehaviour screen = GameObject.Find(gameOver ? "GameoverGUI" : "PauseGUI").GetComponent<MonoBehaviour>();
 		Assert.True(screen.enabled);
 
-		Run($"tap {x} 520", "wait 0.1");
-		if (target.EndsWith("Scene"))
+		Run($"tap {at}", "wait 0.1");
+		if (target == "ShowLeaderboard")
+			Assert.Contains("[native] ShowLeaderboard(\"YOUR_LEADERBOARD_ID\")", AndroidJavaObject.CallLog);
+		else if (target.EndsWith("Scene"))
 		{
 			Assert.Equal(target, SceneManager.GetActiveScene().name);
 			Assert.Equal(1, Time.timeScale);
@@ -185,11 +188,21 @@ public class DeathTests : GameTest
 		Assert.True(Points > paused);
 	}
 
+	[Fact]
+	public void PauseSkipWithEnoughCoinsPaysAndFinishesTheMission()
+	{
+		PlayerPrefs.SetInt("CoinsCount", 30);
+		World();
+		Run(c_pause, "tap 938 230");
+		Assert.Equal(10, PlayerPrefs.GetInt("CoinsCount"));
+		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefs.GetString("CurrentMission1") + "_Finished"));
+	}
+
 	[Theory]
 	[InlineData(3, 0, true, "RewindSpent")]
 	[InlineData(3, 1, true, "Rewind")]
 	[InlineData(0, 0, false, "Rewind")]
-	public void RewindSpendsOneAndPlaysBackThenBlinks(int count, int removeRewind, bool rewinds, string button)
+	public void RewindSpendsOneAndPlaysBack(int count, int removeRewind, bool rewinds, string button)
 	{
 		PlayerPrefs.SetInt("RewindCount", count);
 		PlayerPrefs.SetInt("RemoveRewind", removeRewind);
@@ -208,9 +221,14 @@ public class DeathTests : GameTest
 		Assert.Equal(rewinds ? 0 : 1, hud.m_currCoins);
 		Assert.Equal(rewinds, coin.enabled);
 		Assert.Contains($"tex={button}\n", Run("gui"));
-		if (!rewinds) return;
+	}
 
-		Run("wait 2");
+	[Fact]
+	public void AfterTheRewindThePlayerBlinksInvulnerableThenTheButtonReturns()
+	{
+		PlayerPrefs.SetInt("RewindCount", 3);
+		World();
+		Run("wait 1", c_rewind, "wait 3.5");
 		Assert.False(m_char.m_rewindStarted);
 		Assert.False(m_char.m_charCanDie);
 		Run("contact Rock(Clone) Character");
@@ -224,6 +242,7 @@ public class DeathTests : GameTest
 	[Theory]
 	[InlineData("rewind")]
 	[InlineData("video")]
+	[InlineData("vungle")]
 	public void RewindOrAwardedVideoRevivesAfterDeath(string how)
 	{
 		PlayerPrefs.SetInt("RewindCount", 2);
@@ -232,11 +251,14 @@ public class DeathTests : GameTest
 		Assert.True(Get<IngameHUD>("IngameHUD").ShowSkip);
 		if (how == "rewind")
 			Run(c_rewind);
+		else if (how == "vungle")
+			Run("native PlatformsSwitcher VungleVideoFinished");
 		else
 		{
 			// what the HUD's watch button leaves for the video's answer
 			PlayerPrefs.SetInt("AwardedVideoCalledFrom", 1);
 			Run("native NativeEventsController AwardedVideoCompleted");
+			Assert.Equal(1, PlayerPrefs.GetInt("AwardedVideoPlayed"));
 		}
 		Assert.False(Timer);
 		Assert.False(Get<IngameHUD>("IngameHUD").ShowSkip);

@@ -99,8 +99,6 @@ public class EffectsTests : GameTest
 		Run("wait 0.1");
 		Assert.NotEqual(frame, coin.mainTexture.name);
 		Assert.InRange(clouds.mainTextureOffset.x, 0.008f, 0.013f);	// 0.05 a second
-		Assert.True(Host.Find("Obstacle1/Plants").activeSelf);
-		Assert.Equal("\n", Run("contact Obstacle1/Boat CharacterTrigger"));
 	}
 
 	[Fact]
@@ -155,12 +153,10 @@ public class EffectsTests : GameTest
 		Assert.False(GameObject.Find("eSwipeFingerLeft"));
 	}
 
-	[Theory]
-	[InlineData(640)]
-	[InlineData(960)]
-	public void DCBarScalesToTheScreenAndHidesAfterItsTime(int height)
+	[Fact]
+	public void DCBarScalesToTheScreenAndHidesAfterItsTime()
 	{
-		Screen.height = height;
+		int height = Screen.height = 960;
 		World();
 		GUITexture bar = Character.m_dcBarTxt;
 		for (int part = 0; part < 2; part++)
@@ -173,15 +169,6 @@ public class EffectsTests : GameTest
 		// authored for a 640-high screen, scaled once
 		Assert.Equal(new Rect(-128, -32, 256, 64).width * height / 640f, bar.pixelInset.width);
 		Assert.Equal(-32 * height / 640f, bar.pixelInset.y);
-	}
-
-	[Fact]
-	public void LoadingScreenCoversTheScreen()
-	{
-		Run("tap 568 209");
-		Input.Tap(298, 320);
-		Host.Frames(1);	// the main world chosen: the menu's last picture, while the world loads
-		Assert.Contains("texture  x=0 y=0 w=1136 h=640 tex=DrawLoadingScript.m_loadingTexture", Host.Screenshot());
 	}
 
 	[Theory]

@@ -58,6 +58,7 @@ public class HostTests : GameTest
 		Input.Tap(298, 320);
 		Host.Frames(1);
 		Assert.True(GameObject.Find("LoadingScreen").activeSelf);
+		Assert.Contains("texture  x=0 y=0 w=1136 h=640 tex=DrawLoadingScript.m_loadingTexture", Host.Screenshot());
 		Assert.Equal(PlayerPrefs.GetString("CurrentMission1"), GameObject.Find("MissionText1").GetComponent<GUIText>().text);
 
 		Host.Settle();

@@ -5,6 +5,8 @@ public class InAppTests : GameTest
 {
 	readonly List<(InAppProduct[] products, InAppCallBackResult result)> m_answers = new List<(InAppProduct[], InAppCallBackResult)>();
 
+	public InAppTests() => UnityEngine.AndroidJavaObject.CallLog.Clear();
+
 	void Answer(InAppProduct[] products, InAppCallBackResult result) => m_answers.Add((products, result));
 
 	[Fact]
@@ -38,17 +40,19 @@ public class InAppTests : GameTest
 	}
 
 	[Fact]
-	public void RequestedProductsFromNativeArriveAsProducts()
+	public void RequestOnDeviceWithoutProductsAnswersNothing()
 	{
 		InAppManager.Instance.RequestProducts(new[] { "double_coins" }, Answer);
+		Assert.Contains("[native] InAppRequestProducts([\"double_coins\"])", UnityEngine.AndroidJavaObject.CallLog);
+		// the plugin's answer, which reads the products back from the bridge: none here
+		Run("native InAppManager InAppRequestCallbackIsReady");
 		Assert.Empty(m_answers);
-		Assert.Contains(UnityEngine.AndroidJavaObject.CallLog, l => l.Contains("InAppRequestProducts([\"double_coins\"])"));
 	}
 
 	[Fact]
-	public void ConsumedProductReachesTheBridge()
+	public void ConsumeReachesTheBridge()
 	{
 		InAppManager.Instance.Consumed("coin_pack_1");
-		Assert.EndsWith("InAppConsumed(\"coin_pack_1\")", UnityEngine.AndroidJavaObject.CallLog[UnityEngine.AndroidJavaObject.CallLog.Count - 1]);
+		Assert.Contains("[native] InAppConsumed(\"coin_pack_1\")", UnityEngine.AndroidJavaObject.CallLog);
 	}
 }

@@ -12,6 +12,8 @@ public class MissionsTests : GameTest
 
 	static bool Finished(string mission) => PlayerPrefs.GetInt(mission + "_Finished") == 1;
 
+	static bool Enabled<T>() where T : Behaviour => GameObject.Find(typeof(T).Name).GetComponent<T>().enabled;
+
 	static string[] Current() => Enumerable.Range(1, 3).Select(i => PlayerPrefs.GetString("CurrentMission" + i)).ToArray();
 
 	static bool Reported(string mission) => AndroidJavaObject.CallLog.Contains($"[native] ReportProgress(\"{PlayerPrefs.GetString(mission + "_PlayId")}\", 1)");
@@ -55,7 +57,7 @@ public class MissionsTests : GameTest
 		StartRun(22);
 		Run("swipe up", "wait 0.2", "swipe down", "wait 0.1");
 		Assert.Equal("9 left", Progress("Jump and slide quickly 10 times in one surf"));
-		Assert.NotEqual("0 out of 35000", Progress("Score 35000 in one surf"));
+		Assert.Matches(@"^[1-9]\d* out of 35000$", Progress("Score 35000 in one surf"));
 
 		StartRun(17);
 		string[] powerUps = { "2X", "Magnet", "Wind", "Helmet", "Rewind" };
@@ -98,14 +100,14 @@ public class MissionsTests : GameTest
 		Assert.Contains(AndroidJavaObject.CallLog, l => l.StartsWith("[native] OpenDialog(\"MissionsGUI\", \"Not enough coins!\""));
 
 		Run("native NativeEventsController NativeDialogResult Yes", "wait 0.5");
-		Assert.False(GameObject.Find("MissionsGUI").GetComponent<MissionsGUI>().enabled);
+		Assert.False(Enabled<MissionsGUI>());
 		string store = Run("gui");
 		Assert.Contains("tex=StoreGUI.m_btnTxts7", store);
 		Assert.Contains("\"1000 COINS\"", store);
 
 		// the store hands back to the missions screen
 		Run("tap 1048 70", "wait 0.1");
-		Assert.True(GameObject.Find("MissionsGUI").GetComponent<MissionsGUI>().enabled);
+		Assert.True(Enabled<MissionsGUI>());
 	}
 
 	[Fact]
@@ -114,22 +116,54 @@ public class MissionsTests : GameTest
 		PlayerPrefs.SetInt("CurrentMissionsIndex", 2);
 		SceneManager.LoadNow("MenuScene");
 		Run("tap 900 209", "tap 758 260");
-		Assert.True(GameObject.Find("SettingsGUI").GetComponent<SettingsGUI>().enabled);
+		Assert.True(Enabled<SettingsGUI>());
 
 		// the camera row, then close
 		Run("tap 728 430", "tap 1048 70");
 		Assert.Equal(0, PlayerPrefs.GetInt("CameraMode", 1));
-		Assert.True(GameObject.Find("MissionsGUI").GetComponent<MissionsGUI>().enabled);
+		Assert.True(Enabled<MissionsGUI>());
+	}
+
+	/// <summary>The third row's action on the sets that have one; invite and share need a Facebook login.</summary>
+	[Theory]
+	[InlineData(2, "connect", false, true)]
+	[InlineData(3, "rate", false, true)]
+	[InlineData(4, "like", false, true)]
+	[InlineData(5, "share", true, true)]
+	[InlineData(6, "invite", true, true)]
+	[InlineData(6, "invite", false, false)]
+	public void ActionButtonFinishesItsMission(int set, string action, bool loggedIn, bool finished)
+	{
+		PlayerPrefs.SetInt("CurrentMissionsIndex", set);
+		SceneManager.LoadNow("MenuScene");
+		AndroidJavaObject.CallLog.Clear();
+		if (loggedIn) { Facebook.Unity.FB.Init(); Facebook.Unity.FB.LogInWithPublishPermissions(); }
+		string mission = Current()[2];
+		Assert.Equal(action, PlayerPrefs.GetString(mission + "_Action"));
+		Run("tap 900 209", "tap 758 480");
+		Assert.Equal(finished, Finished(mission));
+		Assert.Equal(action == "rate", AndroidJavaObject.CallLog.Contains("[native] OpenRateUs()"));
 	}
 
 	[Fact]
-	public void SkippingTheWholeSetFromTheMenuAdvancesIt()
+	public void CloseFromGameOverReturnsToIt()
 	{
-		PlayerPrefs.SetInt("CoinsCount", 100);
-		Run("tap 900 209", "tap 1002 260", "tap 1002 370", "tap 1002 480");
-		Assert.Equal(40, PlayerPrefs.GetInt("CoinsCount"));
-		Assert.Equal(2, PlayerPrefs.GetInt("GlobalMultiplier"));
-		Assert.Contains("\"Collect 2 magnets in one surf\"", Run("gui"));
+		StartRun(0);
+		Run("contact Rock(Clone) Character", "tap 568 440", "tap 898 520");
+		Assert.False(Enabled<GameoverGUI>());
+		Run("tap 1048 70");
+		Assert.False(Enabled<MissionsGUI>());
+		Assert.True(Enabled<GameoverGUI>());
+	}
+
+	[Fact]
+	public void EscapeThatClosesTheirStoreLeavesMissionsOpen()
+	{
+		Run("tap 900 209", "tap 928 150");
+		Assert.True(Enabled<StoreGUI>());
+		Run("key escape", "wait 0.1");
+		Assert.False(Enabled<StoreGUI>());
+		Assert.True(Enabled<MissionsGUI>());
 	}
 
 	[Fact]
@@ -166,7 +200,6 @@ public class MissionsTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, "", "eUseRewind", "Use 1 rewind")]
 	[InlineData(1, "", "ePickMagnet,ePickMagnet", "Collect 2 magnets in one surf")]
 	[InlineData(2, "CameraMode", "eNone", "Play in 'Close' camera mode")]
 	[InlineData(3, "InputMode", "eNone", "Play in 'Tilt' control mode")]

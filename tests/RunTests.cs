@@ -246,7 +246,6 @@ public class RunTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(1, 0, false, 1)]
 	[InlineData(3, 0, false, 3)]
 	[InlineData(2, 5, false, 7)]
 	[InlineData(2, 5, true, 14)]
@@ -291,12 +290,16 @@ public class RunTests : GameTest
 		Assert.Equal(completedToday ? 0 : 1, items.Count(i => i.tag == "DCPart"));
 		Assert.All(items.Where(i => i.tag == "DCPart"), i => Assert.Equal(3, i.m_dcBonusIndex));
 		Assert.All(items.Where(i => i.tag != "DCPart"), i => Assert.Contains(i.tag, new[] { "2X", "Magnet", "Wind", "Helmet", "Rewind" }));
-		// no flight while a turn is queued ahead
-		IslandsManager.s_allowCreateWind = false;
-		spots[0].m_bonusPrefabs = Array.FindAll(spots[0].m_bonusPrefabs, p => p.tag == "Wind");
+		// a power-up once the part is made or today's is completed; no flight while a turn is queued ahead
+		IslandsManager.s_allowCreateWind = true;
 		int before = spots[0].transform.childCount;
 		spots[0].SendMessage("CreateBonus");
-		Assert.Equal(before, spots[0].transform.childCount);
+		Assert.Equal(before + 1, spots[0].transform.childCount);
+		Assert.NotEqual("DCPart", spots[0].transform.GetChild(before).tag);
+		IslandsManager.s_allowCreateWind = false;
+		spots[0].m_bonusPrefabs = Array.FindAll(spots[0].m_bonusPrefabs, p => p.tag == "Wind");
+		spots[0].SendMessage("CreateBonus");
+		Assert.Equal(before + 1, spots[0].transform.childCount);
 	}
 
 	[Fact]

@@ -86,11 +86,12 @@ public class SocialTests : GameTest
 
 	[Theory]
 	[InlineData(2, "connect", false, true)]
+	[InlineData(3, "rate", false, true)]
 	[InlineData(4, "like", false, true)]
 	[InlineData(5, "share", true, true)]
 	[InlineData(6, "invite", true, true)]
 	[InlineData(6, "invite", false, false)]
-	public void PauseFacebookActionsFinishTheirMission(int set, string action, bool loggedIn, bool finished)
+	public void PauseActionsFinishTheirMission(int set, string action, bool loggedIn, bool finished)
 	{
 		World(set);
 		Run("key escape");
@@ -99,6 +100,7 @@ public class SocialTests : GameTest
 		Assert.Equal(action, PlayerPrefs.GetString(mission + "_Action"));
 		Run("tap 770 390");
 		Assert.Equal(finished ? 1 : 0, PlayerPrefs.GetInt(mission + "_Finished"));
+		Assert.Equal(action == "rate", AndroidJavaObject.CallLog.Contains("[native] OpenRateUs()"));
 	}
 
 	[Fact]
@@ -149,13 +151,8 @@ public class SocialTests : GameTest
 	[Fact]
 	public void PayWithTypedProductAnswersUnpaid()
 	{
-		var go = new GameObject("Pay");
-		go.AddComponent(Type.GetType("Facebook.Unity.Example.Pay, Game"));
-		Run("wait 0.1", "tap 700 80");
-		Input.Type("coins_100");
-		Run("wait 0.1", "tap 568 130", "wait 0.1");
-		string shown = string.Join("|", GUI.LastFrame.Select(r => r.text));
-		Assert.Contains("coins_100", shown);
+		string shown = Run("scene PayExample", "tap 700 80", "type coins_100", "tap 568 130", "gui");
+		Assert.Contains("\"coins_100\"", shown);
 		Assert.Contains("Status: Error - Check log for details", shown);
 		Assert.Contains("Error Response:\nPayment for coins_100 was not made", shown);
 	}

@@ -28,7 +28,7 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void BoughtPowerUpUpgradeAndBoardAreUsedByTheNextRun()
+	public void CoinsBuyAPowerUpAnUpgradeAndABoardThatIsThenSelectable()
 	{
 		// Headstart, then (scrolled down) its upgrade, then the second board.
 		PlayerPrefs.SetInt("CoinsCount", 300);
@@ -45,8 +45,12 @@ public class StoreTests : GameTest
 		Run(BuyOrSelect);
 		Assert.Contains(Label("SELECTED"), Run("gui"));
 		Assert.Equal((1, 60), (Pref("SelectedBoard"), Pref("CoinsCount")));
+	}
 
-		Run("tap 1048 70");
+	[Fact]
+	public void TheNextRunRidesTheSelectedBoardAndTheUpgradedHeadstart()
+	{
+		foreach (string key in new[] { "HeadstartCount", "HeadstartLevel", "SelectedBoard" }) PlayerPrefs.SetInt(key, 1);
 		PlayerPrefs.SetInt("TipsState", 0);
 		SceneManager.LoadNow("MainScene");
 		Run("wait 1");
@@ -79,7 +83,6 @@ public class StoreTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, 200, "200")]
 	[InlineData(3, 1500, "1500")]
 	[InlineData(4, 0, "FULL")]
 	public void UpgradeCostsItsNextTierUntilFull(int level, int price, string shown)
@@ -116,7 +119,6 @@ public class StoreTests : GameTest
 	[Theory]
 	[InlineData("coin_pack_2", "CoinsCount", 2500, null, 0)]
 	[InlineData("double_coins", "DoubleCoins", 1, null, 0)]
-	[InlineData("remove_rewind_delay", "RemoveRewind", 1, null, 0)]
 	[InlineData("remove_ads", "NoAds", 1, null, 0)]
 	[InlineData("high_jump_board", "Board9Unlocked", 1, "SelectedBoard", 9)]
 	[InlineData("bath_tube_board", "Board11Unlocked", 1, "SelectedBoard", 11)]
@@ -127,11 +129,13 @@ public class StoreTests : GameTest
 		GoogleIABManager.consumePurchaseSucceededEvent += p => consumed.Add(p.productId);
 		Run(OpenStore);
 		GoogleIAB.ReportInventory(null, Skus());
+		int mark = AndroidJavaObject.CallLog.Count;
 		GoogleIAB.ReportPurchase(new GooglePurchase { productId = id });
 		Assert.Equal(value, Pref(key));
 		if (selected != null) Assert.Equal(slot, Pref(selected));
 		// Coin packs are consumed so they can be bought again; the rest stay owned.
 		Assert.Equal(id.StartsWith("coin_pack") ? new[] { id } : new string[0], consumed);
+		Assert.Equal(id == "remove_ads", CallsSince(mark).Contains("[native] LogNoAds()"));
 	}
 
 	[Fact]

@@ -360,8 +360,7 @@ public class MissionsGUI : MonoBehaviour {
 	
 	public void MessageButtonPressed(string arg) {
 		// Every native dialog answer reaches this object and the pause screen alike, so only the
-		// screen that is showing acts on it. Over a paused game (timeScale 0) a delayed Invoke would
-		// never run, so the store opens at once.
+		// screen that is showing acts on it.
 		if(arg == "Yes" && this.enabled) {
 			OpenStore();
 		}

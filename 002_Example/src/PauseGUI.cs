@@ -383,8 +383,6 @@ public class PauseGUI : MonoBehaviour {
 	public void MessageButtonPressed(string arg) {
 		// Dialog results reach every screen that can ask; only the showing one answers.
 		if(arg == "Yes" && enabled) {
-			// The game is paused (timeScale 0), so a delayed Invoke would never run: the store
-			// opens at once.
 			OpenStore();
 		}
 	}

@@ -154,7 +154,6 @@ public class StoreGUI : MonoBehaviour
 			m_btnRects[i].y -= m_btnRects[i].height / 2.0f;
 		}
 		
-		
 		m_powersPos = Vector2.zero;
 		
 		m_powerIconStartRect.x -= m_powerIconStartRect.width / 2.0f;

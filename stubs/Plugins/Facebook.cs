@@ -13,20 +13,19 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	public interface IResult
 	{
 		string Error { get; }
 		string RawResult { get; }
 		bool Cancelled { get; }
-		IDictionary<string, object> ResultDictionary { get; }
 	}
-	public interface IGraphResult : IResult { Texture2D Texture { get; } }
-	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-	public interface IAppRequestResult : IResult { string RequestID { get; } }
-	public interface IShareResult : IResult { string PostId { get; } }
-	public interface IPayResult : IResult { long ErrorCode { get; } }
+	public interface IGraphResult : IResult { }
+	public interface ILoginResult : IResult { }
+	public interface IAppRequestResult : IResult { }
+	public interface IShareResult : IResult { }
+	public interface IPayResult : IResult { }
 
 	/// <summary>One result type answers every call; it logs itself when made.</summary>
 	public class Result : IGraphResult, ILoginResult, IAppRequestResult, IShareResult, IPayResult
@@ -34,7 +33,6 @@ namespace Facebook.Unity
 		public Result(object response, string error = null, bool cancelled = false)
 		{
 			RawResult = Json.Serialize(response);
-			ResultDictionary = Json.Deserialize(RawResult) as IDictionary<string, object>;
 			Error = error;
 			Cancelled = cancelled;
 			Debug.Log("Facebook: " + (error != null ? "error " + error + " " : "") + RawResult);
@@ -43,31 +41,21 @@ namespace Facebook.Unity
 		public string Error { get; }
 		public string RawResult { get; }
 		public bool Cancelled { get; }
-		public IDictionary<string, object> ResultDictionary { get; }
-		public Texture2D Texture { get; set; }
-		public AccessToken AccessToken { get; set; }
-		public string RequestID => Value("request");
-		public string PostId => Value("id");
-		public long ErrorCode => ResultDictionary != null && ResultDictionary.TryGetValue("error_code", out object c) ? (long)c : 0;
-
-		string Value(string key) => ResultDictionary != null && ResultDictionary.TryGetValue(key, out object v) ? v as string : null;
 	}
 
 	public class AccessToken
 	{
-		public AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
+		public AccessToken(string tokenString, string userId, DateTime expirationTime)
 		{
 			TokenString = tokenString;
 			UserId = userId;
 			ExpirationTime = expirationTime;
-			Permissions = permissions.ToList();
 		}
 
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string TokenString { get; }
 		public string UserId { get; }
 		public DateTime ExpirationTime { get; }
-		public IEnumerable<string> Permissions { get; }
 	}
 
 	public static class FB
@@ -97,7 +85,7 @@ namespace Facebook.Unity
 				return;
 			}
 			var granted = (permissions ?? Enumerable.Empty<string>()).ToList();
-			var token = new AccessToken("token-" + s_nextId++, LocalUserId, DateTime.Now.AddDays(60), granted);
+			var token = new AccessToken("token-" + s_nextId++, LocalUserId, DateTime.Now.AddDays(60));
 			AccessToken.CurrentAccessToken = token;
 			var response = new Dictionary<string, object>
 			{
@@ -106,11 +94,11 @@ namespace Facebook.Unity
 				{ "permissions", string.Join(",", granted) },
 				{ "expiration_timestamp", new DateTimeOffset(token.ExpirationTime).ToUnixTimeSeconds() },
 			};
-			Answer(callback, new Result(response) { AccessToken = token });
+			Answer(callback, new Result(response));
 		}
 
-		/// <summary>Graph API calls: scores of /me are stored, /{app}/scores lists them, /me is the
-		/// local player, other reads answer an empty list.</summary>
+		/// <summary>Graph API calls: scores of /me are stored, /{app}/scores lists them, other reads
+		/// answer an empty list.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			Answer(callback, Graph(query ?? "", method, formData ?? new Dictionary<string, string>()));
@@ -130,15 +118,9 @@ namespace Facebook.Unity
 				s_scores[userId] = score;
 				return new Result(new Dictionary<string, object> { { "success", true } });
 			}
-			if (scores && method == HttpMethod.DELETE && parts[0] == "me")
-			{
-				s_scores.Remove(userId);
-				return new Result(new Dictionary<string, object> { { "success", true } });
-			}
 			if (scores && method == HttpMethod.GET)
 			{
 				var data = s_scores
-					.Where(s => parts[0] != "me" || s.Key == userId)
 					.OrderByDescending(s => s.Value)
 					.Select(s => (object)new Dictionary<string, object>
 					{
@@ -147,13 +129,6 @@ namespace Facebook.Unity
 					})
 					.ToList();
 				return new Result(new Dictionary<string, object> { { "data", data } });
-			}
-			if (method == HttpMethod.GET && parts.Length == 1)
-			{
-				string id = parts[0] == "me" ? userId : parts[0];
-				var node = new Dictionary<string, object> { { "id", id } };
-				if (id == LocalUserId) node["name"] = LocalUserName;
-				return new Result(node);
 			}
 			if (method == HttpMethod.GET) return new Result(new Dictionary<string, object> { { "data", new List<object>() } });
 			return new Result(new Dictionary<string, object> { { "success", true } });
@@ -174,12 +149,6 @@ namespace Facebook.Unity
 			Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
 		{
 			Share(link, callback);
-		}
-
-		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
-			FacebookDelegate<IShareResult> callback = null)
-		{
-			Share(contentURL, callback);
 		}
 
 		static void Share(Uri link, FacebookDelegate<IShareResult> callback)

@@ -1,6 +1,4 @@
-// Stand-in for the Google Analytics v4 plugin for Unity (GoogleAnalyticsV4): logs the calls and
-// keeps the hits it was sent.
-using System.Collections.Generic;
+// Stand-in for the Google Analytics v4 plugin for Unity (GoogleAnalyticsV4): logs the calls.
 using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
@@ -22,9 +20,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 		}
 	}
 
-	public bool SessionStarted { get; private set; }
-	public List<string> Hits { get; } = new List<string>();
-
 	void Awake()
 	{
 		if (s_instance == null) s_instance = this;
@@ -32,7 +27,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
 	public void StartSession()
 	{
-		SessionStarted = true;
 		Send("session start");
 	}
 
@@ -43,7 +37,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
 	void Send(string hit)
 	{
-		Hits.Add(hit);
 		Debug.Log("GoogleAnalytics: " + hit);
 	}
 }

@@ -10,7 +10,6 @@ public class GooglePurchase
 {
 	public string productId;
 	public string orderId;
-	public string purchaseToken;
 
 	public override string ToString() => "<GooglePurchase> productId: " + productId + ", orderId: " + orderId;
 }
@@ -58,11 +57,8 @@ public static class GoogleIAB
 	/// <summary>Purchases reported by a test and not consumed yet.</summary>
 	static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
 
-	public static bool Initialized { get; private set; }
-
 	public static void init(string publicKey)
 	{
-		Initialized = true;
 		Debug.Log("GoogleIAB: init");
 		GoogleIABManager.RaiseBillingSupported();
 	}
@@ -113,6 +109,5 @@ public static class GoogleIAB
 	{
 		s_owned.Clear();
 		GoogleIABManager.ClearListeners();
-		Initialized = false;
 	}
 }

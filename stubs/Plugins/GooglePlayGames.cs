@@ -2,14 +2,10 @@
 // a social platform for the one local player, with reported scores kept and loaded back.
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using GooglePlayGames.BasicApi;
 
 namespace GooglePlayGames.BasicApi
 {
-	public class PlayGamesClientConfiguration
-	{
-		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new PlayGamesClientConfiguration();
-	}
+	public class PlayGamesClientConfiguration { }
 }
 
 namespace GooglePlayGames
@@ -18,13 +14,7 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform s_instance;
 
-		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
-		{
-			Configuration = configuration;
-		}
-
-		public static PlayGamesPlatform Instance => s_instance ??= new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration);
-		public PlayGamesClientConfiguration Configuration { get; }
+		public static PlayGamesPlatform Instance => s_instance ??= new PlayGamesPlatform();
 		public string DefaultLeaderboardForUI { get; private set; }
 
 		/// <summary>Makes Play Games the platform behind UnityEngine.Social.</summary>

@@ -10,13 +10,8 @@ namespace Heyzap
 		public const int FLAG_NO_OPTIONS = 0;
 		public const string DEFAULT_TAG = "default";
 
-		public static bool Started { get; private set; }
-		public static string PublisherId { get; private set; }
-
 		public static void Start(string publisherId, int options)
 		{
-			Started = true;
-			PublisherId = publisherId;
 			Debug.Log("Heyzap: started " + publisherId + " options " + options);
 		}
 

@@ -24,7 +24,7 @@ public class ImageEffectBase : MonoBehaviour
 		get
 		{
 			if (m_material == null)
-				m_material = new Material(shader) { hideFlags = HideFlags.HideAndDontSave };
+				m_material = new Material(shader);
 			return m_material;
 		}
 	}
@@ -37,37 +37,4 @@ public class ImageEffectBase : MonoBehaviour
 }
 
 [AddComponentMenu("Image Effects/Motion Blur")]
-public class MotionBlur : ImageEffectBase
-{
-	public float blurAmount = 0.8f;
-	public bool extraBlur = false;
-	RenderTexture m_accumulation;
-
-	protected override void OnDisable()
-	{
-		base.OnDisable();
-		m_accumulation = null;
-	}
-
-	/// <summary>Blends each frame into an accumulation texture kept between frames.</summary>
-	void OnRenderImage(RenderTexture source, RenderTexture destination)
-	{
-		if (m_accumulation == null || m_accumulation.width != source.width || m_accumulation.height != source.height)
-		{
-			m_accumulation = new RenderTexture(source.width, source.height, 0);
-			Graphics.Blit(source, m_accumulation);
-		}
-		if (extraBlur)
-		{
-			RenderTexture small = RenderTexture.GetTemporary(source.width / 4, source.height / 4);
-			Graphics.Blit(m_accumulation, small);
-			Graphics.Blit(small, m_accumulation);
-			RenderTexture.ReleaseTemporary(small);
-		}
-		blurAmount = Mathf.Clamp(blurAmount, 0f, 0.92f);
-		material.SetTexture("_MainTex", m_accumulation);
-		material.SetFloat("_AccumOrig", 1f - blurAmount);
-		Graphics.Blit(source, m_accumulation, material);
-		Graphics.Blit(m_accumulation, destination);
-	}
-}
+public class MotionBlur : ImageEffectBase { }

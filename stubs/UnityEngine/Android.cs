@@ -26,10 +26,6 @@ namespace UnityEngine
 		public T Call<T>(string method, params object[] args) => (T)Answer(typeof(T), Dispatch(method, args));
 		public void CallStatic(string method, params object[] args) => Dispatch(method, args);
 		public T CallStatic<T>(string method, params object[] args) => (T)Answer(typeof(T), Dispatch(method, args));
-		public T Get<T>(string field) => default;
-		public T GetStatic<T>(string field) => default;
-		public void Set<T>(string field, T value) { }
-		public IntPtr GetRawObject() => IntPtr.Zero;
 		public void Dispose() { }
 
 		static object Answer(Type t, object value)

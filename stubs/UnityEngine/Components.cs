@@ -13,39 +13,21 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; } = 64;
 		public virtual int height { get; set; } = 64;
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(int w, int h) { width = w; height = h; }
 		public Texture2D(int w, int h, TextureFormat f, bool mip) : this(w, h) { }
-		public bool LoadImage(byte[] data) => data != null && data.Length > 0;
 		Color[] m_pixels;
 		Color[] Pixels => m_pixels ??= Enumerable.Repeat(Color.white, width * height).ToArray();
-		public void SetPixel(int x, int y, Color c) => Pixels[y * width + x] = c;
-		public Color GetPixel(int x, int y) => Pixels[y * width + x];
 		public Color[] GetPixels() => (Color[])Pixels.Clone();
 		public void SetPixels(Color[] colors) => m_pixels = (Color[])colors.Clone();
 		public void Apply() { }
 	}
 
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int w, int h, int depth) { width = w; height = h; }
-		public static RenderTexture GetTemporary(int w, int h) => new RenderTexture(w, h, 0);
-		public static RenderTexture GetTemporary(int w, int h, int d) => new RenderTexture(w, h, d);
-		public static void ReleaseTemporary(RenderTexture t) { }
-		public static RenderTexture active { get; set; }
-		public void MarkRestoreExpected() { }
-		public bool IsCreated() => true;
-		public void Release() { }
-	}
+	public class RenderTexture : Texture { }
 
 	public class Shader : Object
 	{
@@ -62,20 +44,16 @@ namespace UnityEngine
 			shader = source.shader; name = source.name;
 			m_props = new Dictionary<string, object>(source.m_props);
 		}
-		internal Material() { }
 		public Shader shader { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get => m_props.TryGetValue("_MainTex_ST", out object v) ? (Vector2)v : Vector2.zero; set => m_props["_MainTex_ST"] = value; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public void SetColor(string n, Color c) => m_props[n] = c;
 		public Color GetColor(string n) => m_props.TryGetValue(n, out object v) ? (Color)v : Color.white;
 		public void SetFloat(string n, float f) => m_props[n] = f;
-		public float GetFloat(string n) => m_props.TryGetValue(n, out object v) ? (float)v : 0;
 		public void SetTexture(string n, Texture t) => m_props[n] = t;
 		public Texture GetTexture(string n) => m_props.TryGetValue(n, out object v) ? (Texture)v : null;
 		public void SetVector(string n, Vector4 v) => m_props[n] = v;
-		public bool HasProperty(string n) => true;
 		internal override Object ShallowCopy() => new Material(this);
 	}
 
@@ -85,9 +63,7 @@ namespace UnityEngine
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public int[] triangles { get; set; } = new int[0];
-		public Color[] colors { get; set; } = new Color[0];
 		public Bounds bounds { get; set; }
-		public int vertexCount => vertices.Length;
 		public void RecalculateNormals() => normals = vertices.Select(v => Vector3.up).ToArray();
 		public void RecalculateBounds()
 		{
@@ -96,8 +72,6 @@ namespace UnityEngine
 			var max = new Vector3(vertices.Max(v => v.x), vertices.Max(v => v.y), vertices.Max(v => v.z));
 			bounds = new Bounds((min + max) / 2, max - min);
 		}
-		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; }
-		public void MarkDynamic() { }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
 		{
 			var verts = new List<Vector3>(); var tris = new List<int>(); var uvs = new List<Vector2>();
@@ -140,23 +114,12 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 	}
 
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
-		public static Color fogColor { get; set; }
-		public static float fogDensity { get; set; }
-		public static Color ambientLight { get; set; }
-	}
-
-	public static class QualitySettings
-	{
-		public static int vSyncCount { get; set; }
-		public static int antiAliasing { get; set; }
 	}
 
 	// ---- rendering components -------------------------------------------------------------------
@@ -166,17 +129,9 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; }
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get => size / 2; set => size = value * 2; }
+		public Vector3 extents => size / 2;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 a = Vector3.Scale(Vector3.one, min), b = max;
-			a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));
-			b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
-			center = (a + b) / 2; size = b - a;
-		}
 		public bool IntersectRay(Ray ray, out float distance)
 		{
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
@@ -198,7 +153,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 		Material m_material;
 		public Material sharedMaterial { get; set; }
 		public Material material
@@ -210,8 +164,6 @@ namespace UnityEngine
 			}
 			set { m_material = value; sharedMaterial = value; }
 		}
-		public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-		public Material[] sharedMaterials { get => new[] { sharedMaterial }; set => sharedMaterial = value.FirstOrDefault(); }
 		public Bounds bounds
 		{
 			get
@@ -226,12 +178,9 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh { get; set; }
-		public Transform[] bones { get; set; } = new Transform[0];
 		public Transform rootBone { get; set; }
 		public Bounds localBounds { get; set; }
 	}
-	public class ParticleRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 
 	public class MeshFilter : Component
 	{
@@ -244,37 +193,20 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightType { Spot, Directional, Point }
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None }
 	public class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1;
-		public float range { get; set; } = 10;
-		public LightType type { get; set; }
 		public LightShadows shadows { get; set; }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour
 	{
 		public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
-		public float far { get => farClipPlane; set => farClipPlane = value; }
-		public float depth { get; set; }
+		public float far { get; set; } = 1000;
 		public void Render() { }
 		public float aspect => (float)Screen.width / Screen.height;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5;
-		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public DepthTextureMode depthTextureMode { get; set; }
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
 
 		/// <summary>The ray of a perspective camera through a screen point (pixels, origin bottom left).</summary>
 		public Ray ScreenPointToRay(Vector3 p)
@@ -284,26 +216,7 @@ namespace UnityEngine
 			var dir = new Vector3(nx * tan * aspect, ny * tan, 1);
 			return new Ray(transform.position, transform.rotation * dir);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			if (Math.Abs(l.z) < 1e-6f) l.z = 1e-6f;
-			return new Vector3((l.x / (l.z * tan * aspect) + 1) / 2 * Screen.width, (l.y / (l.z * tan) + 1) / 2 * Screen.height, l.z);
-		}
-		public Vector3 WorldToViewportPoint(Vector3 w)
-		{
-			Vector3 s = WorldToScreenPoint(w);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			Ray r = ScreenPointToRay(p);
-			return r.origin + r.direction * p.z;
-		}
-		public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
 	}
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
 	public class GUIElement : Behaviour { }
 	public class GUITexture : GUIElement
@@ -317,45 +230,19 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public int fontSize { get; set; }
-		public Color color { get; set; } = Color.white;
 		public Material material { get; set; } = new Material(new Shader { name = "GUI/Text Shader" });
-		public Font font { get; set; }
-		public TextAnchor anchor { get; set; }
-		public TextAlignment alignment { get; set; }
 		public Vector2 pixelOffset { get; set; }
 	}
-	public enum TextAlignment { Left, Center, Right }
 
 	// ---- particles ------------------------------------------------------------------------------
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public bool isStopped => !isPlaying;
-		public bool loop { get; set; } = true;
-		public bool playOnAwake { get; set; }
-		public float duration { get; set; } = 1;
-		public float startSpeed { get; set; }
-		public float startSize { get; set; }
-		public Color startColor { get; set; }
-		public float emissionRate { get; set; }
-		public bool enableEmission { get; set; } = true;
-		public int particleCount { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Play(bool withChildren) { Play(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
-		public void Stop() { isPlaying = false; }
-		public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(); }
-		public void Pause() { isPlaying = false; }
-		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
+		public void Play() { }
 	}
 	public class ParticleEmitter : Component
 	{
-		public bool emit { get; set; }
-		public int particleCount { get; private set; }
-		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
+		public void Emit() { }
 	}
 
 	// ---- audio ------------------------------------------------------------------------------------
@@ -367,29 +254,19 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; }
-		public float time => isPlaying ? Time.time - m_startTime : 0;
 		public bool isPlaying => m_startTime >= 0 && !AudioListener.pause && (loop || clip == null || Time.time - m_startTime < clip.length);
 		public void Play() { m_startTime = Time.time; }
-		public void Play(ulong delay) => Play();
 		public void Stop() { m_startTime = -1; }
-		public void Pause() { m_startTime = -1; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 	public class AudioListener : Behaviour
 	{
 		public static bool pause { get; set; }
-		public static float volume { get; set; } = 1;
 	}
 
 	// ---- animation -------------------------------------------------------------------------------
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0 }
 
 	public class AnimationState
 	{
@@ -399,20 +276,14 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float length => clip?.length ?? 1;
 		public float speed { get; set; } = 1;
-		public float weight { get; set; } = 1;
-		public bool enabled { get => m_playing; set => m_playing = value; }
-		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		float m_time;
 		public float time
 		{
 			get { if (m_playing) { m_time += (Time.time - m_lastTime) * speed; m_lastTime = Time.time; } return m_time; }
 			set { m_time = value; m_lastTime = Time.time; }
 		}
-		public float normalizedTime { get => time / length; set => time = value * length; }
 		internal bool Finished => wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && (speed >= 0 ? time >= length : time <= 0);
-		public void AddMixingTransform(Transform t) { }
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -424,7 +295,6 @@ namespace UnityEngine
 		public AnimationState this[string name] => m_states.FirstOrDefault(s => s.name == name);
 		public IEnumerator GetEnumerator() => m_states.ToList().GetEnumerator();
 		public int GetClipCount() => m_states.Count;
-		public AnimationClip GetClip(string name) => this[name]?.clip;
 		public void AddClip(AnimationClip c, string name)
 		{
 			m_states.RemoveAll(s => s.name == name);
@@ -434,11 +304,9 @@ namespace UnityEngine
 		/// <summary>Adds a named clip of the given length (the host's inspector setup).</summary>
 		public void AddClip(string name, float length, WrapMode wrap = WrapMode.Once) =>
 			AddClip(new AnimationClip { name = name, length = length, wrapMode = wrap }, name);
-		public void RemoveClip(string name) => m_states.RemoveAll(s => s.name == name);
 		public bool isPlaying => m_states.Any(s => s.m_playing && !s.Finished);
 		public bool IsPlaying(string name) => this[name] is AnimationState s && s.m_playing && !s.Finished;
 		public bool Play() => clip != null && Play(clip.name);
-		public bool Play(PlayMode mode) => Play();
 		public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
 		public bool Play(string name, PlayMode mode)
 		{
@@ -449,30 +317,12 @@ namespace UnityEngine
 			s.time = s.speed >= 0 ? 0 : s.length;
 			return true;
 		}
-		public void CrossFade(string name) => Play(name);
-		public void CrossFade(string name, float fade) => Play(name);
-		public void CrossFade(string name, float fade, PlayMode mode) => Play(name);
-		public AnimationState CrossFadeQueued(string name) { Play(name); return this[name]; }
-		public AnimationState PlayQueued(string name) { if (!isPlaying) Play(name); return this[name]; }
-		public void Blend(string name) { }
-		public void Blend(string name, float weight) { }
 		public void Stop() { foreach (AnimationState s in m_states) s.m_playing = false; }
-		public void Stop(string name) { if (this[name] != null) this[name].m_playing = false; }
-		public void Rewind(string name) { if (this[name] != null) this[name].time = 0; }
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0; }
-		public void Sample() { }
 		internal override Object ShallowCopy()
 		{
 			var a = new Animation { clip = clip, playAutomatically = playAutomatically, wrapMode = wrapMode, m_enabled = m_enabled };
 			foreach (AnimationState s in m_states) a.AddClip(s.clip, s.name);
 			return a;
 		}
-	}
-	public class Animator : Behaviour
-	{
-		public float speed { get; set; } = 1;
-		public void Play(string name) { }
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool v) { }
 	}
 }

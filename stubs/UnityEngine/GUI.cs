@@ -9,38 +9,30 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12 }
+	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, Repaint = 7, Used = 12 }
 
 	public class Event
 	{
 		public static Event current { get; internal set; } = new Event { type = EventType.Repaint };
 		public EventType type { get; set; }
 		public Vector2 mousePosition { get; set; }
-		public KeyCode keyCode { get; set; }
 		public char character { get; set; }
-		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag;
 		internal bool m_held;
 		public void Use() => type = EventType.Used;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum TextClipping { Overflow, Clip }
-
-	public class Font : Object { }
+	public enum ScaleMode { ScaleAndCrop }
 
 	public class GUIStyleState
 	{
 		public Texture2D background { get; set; }
-		public Color textColor { get; set; } = Color.white;
 	}
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int left, top;
 		public RectOffset() { }
-		public RectOffset(int l, int r, int t, int b) { left = l; right = r; top = t; bottom = b; }
+		public RectOffset(int l, int r, int t, int b) { left = l; top = t; }
 	}
 
 	public class GUIStyle
@@ -49,30 +41,12 @@ namespace UnityEngine
 		public GUIStyle(GUIStyle other)
 		{
 			if (other == null) return;
-			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle;
-			alignment = other.alignment; wordWrap = other.wordWrap; clipping = other.clipping;
-			normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
-			active = new GUIStyleState { background = other.active.background, textColor = other.active.textColor };
-			hover = new GUIStyleState { background = other.hover.background, textColor = other.hover.textColor };
+			name = other.name; fontSize = other.fontSize;
+			normal = new GUIStyleState { background = other.normal.background };
 		}
 		public string name { get; set; } = "";
-		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
-		public TextAnchor alignment { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
-		public TextClipping clipping { get; set; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public GUIStyleState active { get; set; } = new GUIStyleState();
-		public GUIStyleState hover { get; set; } = new GUIStyleState();
-		public GUIStyleState focused { get; set; } = new GUIStyleState();
-		public RectOffset padding { get; set; } = new RectOffset();
-		public RectOffset margin { get; set; } = new RectOffset();
-		public RectOffset border { get; set; } = new RectOffset();
-		public float fixedWidth { get; set; }
-		public float fixedHeight { get; set; }
-		public Vector2 contentOffset { get; set; }
 
 		/// <summary>Text size at a plain metric: 0.6 of the font size a character, one line high.</summary>
 		public Vector2 CalcSize(GUIContent content)
@@ -81,35 +55,18 @@ namespace UnityEngine
 			string[] lines = (content?.text ?? "").Split('\n');
 			return new Vector2(lines.Max(l => l.Length) * size * 0.6f, lines.Length * size * 1.2f);
 		}
-		public float CalcHeight(GUIContent content, float width) => CalcSize(content).y;
-		public static GUIStyle none => new GUIStyle();
 	}
 
 	public class GUIContent
 	{
 		public string text { get; set; }
-		public Texture image { get; set; }
-		public GUIContent() { text = ""; }
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; text = ""; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public static GUIContent none => new GUIContent();
 	}
 
 	public class GUISkin : Object
 	{
-		public Font font { get; set; }
-		public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
-		public GUIStyle label { get; set; } = new GUIStyle { name = "label" };
-		public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
-		public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
-		public GUIStyle textArea { get; set; } = new GUIStyle { name = "textarea" };
-		public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-		public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
 		public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
 		public GUIStyle verticalScrollbarThumb { get; set; } = new GUIStyle();
-		public GUIStyle horizontalScrollbar { get; set; } = new GUIStyle();
-		public GUIStyle horizontalScrollbarThumb { get; set; } = new GUIStyle();
 	}
 
 	/// <summary>One thing the GUI drew in the last Repaint pass, in screen pixels.</summary>
@@ -134,11 +91,7 @@ namespace UnityEngine
 		static EventType s_passType;
 
 		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
-		public static bool changed { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static GUISkin skin { get; set; } = new GUISkin();
 
@@ -199,24 +152,11 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect r, Texture image) => Record("texture", r, null, image);
 		public static void DrawTexture(Rect r, Texture image, ScaleMode mode) => Record("texture", r, null, image);
-		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) => Record("texture", r, null, image);
-		public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect coords) => Record("texture", r, null, image);
 		public static void Label(Rect r, string text) => Record("label", r, text, null);
 		public static void Label(Rect r, string text, GUIStyle style) => Record("label", r, text, null);
-		public static void Label(Rect r, Texture image) => Record("label", r, null, image);
-		public static void Label(Rect r, Texture image, GUIStyle style) => Record("label", r, null, image);
-		public static void Label(Rect r, GUIContent c) => Record("label", r, c.text, c.image);
-		public static void Label(Rect r, GUIContent c, GUIStyle style) => Record("label", r, c.text, c.image);
-		public static void Box(Rect r, string text) => Record("box", r, text, null);
-		public static void Box(Rect r, string text, GUIStyle style) => Record("box", r, text, null);
-		public static void Box(Rect r, Texture image) => Record("box", r, null, image);
 
 		/// <summary>True on the press (marked Used), on the repaint while held and on the release, for the pressed button.</summary>
 		public static bool RepeatButton(Rect r, string text, GUIStyle style) => DoRepeatButton(r, text, null);
-		public static bool RepeatButton(Rect r, string text) => DoRepeatButton(r, text, null);
-		public static bool RepeatButton(Rect r, Texture image, GUIStyle style) => DoRepeatButton(r, null, image);
-		public static bool RepeatButton(Rect r, Texture image) => DoRepeatButton(r, null, image);
-		public static bool RepeatButton(Rect r, GUIContent c, GUIStyle style) => DoRepeatButton(r, c.text, c.image);
 
 		static bool DoRepeatButton(Rect r, string text, Texture image)
 		{
@@ -245,11 +185,6 @@ namespace UnityEngine
 
 		/// <summary>True once, on the release over the pressed button.</summary>
 		public static bool Button(Rect r, string text) => DoButton(r, text, null);
-		public static bool Button(Rect r, string text, GUIStyle style) => DoButton(r, text, null);
-		public static bool Button(Rect r, Texture image) => DoButton(r, null, image);
-		public static bool Button(Rect r, Texture image, GUIStyle style) => DoButton(r, null, image);
-		public static bool Button(Rect r, GUIContent c) => DoButton(r, c.text, c.image);
-		public static bool Button(Rect r, GUIContent c, GUIStyle style) => DoButton(r, c.text, c.image);
 		static bool DoButton(Rect r, string text, Texture image)
 		{
 			Event e = Event.current;
@@ -259,7 +194,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static float HorizontalSlider(Rect r, float value, float min, float max) => Slider(r, value, min, max);
 		public static float HorizontalSlider(Rect r, float value, float min, float max, GUIStyle slider, GUIStyle thumb) => Slider(r, value, min, max);
 		static float Slider(Rect r, float value, float min, float max)
 		{
@@ -269,7 +203,6 @@ namespace UnityEngine
 			{
 				Rect s = ToScreen(r);
 				float t = (e.mousePosition.x - s.x) / Math.Max(1, s.width);
-				changed = true;
 				return min + Mathf.Clamp01(t) * (max - min);
 			}
 			return value;
@@ -285,7 +218,6 @@ namespace UnityEngine
 			else if (e.type == EventType.KeyDown && e.character != '\0' && s_focus == key) { text += e.character; e.Use(); }
 			return text;
 		}
-		public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text);
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) => BeginScrollView(position, scroll, view, false, false);
 		/// <summary>Clips to position and keeps the scroll within the view, as Unity does.</summary>
@@ -296,28 +228,16 @@ namespace UnityEngine
 			s_scroll.Push(s_scroll.Pop() + scroll);
 			return scroll;
 		}
-		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view, GUIStyle h, GUIStyle v) => BeginScrollView(position, scroll, view);
-		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV, GUIStyle h, GUIStyle v) => BeginScrollView(position, scroll, view);
 		public static void EndScrollView() { if (s_scroll.Count > 0) { s_scroll.Pop(); s_clip.Pop(); } }
-		public static void EndScrollView(bool handleScrollWheel) => EndScrollView();
 		public static void BeginGroup(Rect r)
 		{
 			s_clip.Push(ToScreen(r));
 			s_scroll.Push(ScrollOffset - r.position);
 		}
-		public static void EndGroup() => EndScrollView();
 	}
 
 	public static class GUILayout
 	{
 		public static void Space(float pixels) { }
-		public static void Label(string text, params GUILayoutOption[] o) { }
-		public static bool Button(string text, params GUILayoutOption[] o) => false;
-	}
-	public class GUILayoutOption { }
-	public static class GUIUtility
-	{
-		public static int hotControl { get; set; }
-		public static Vector2 ScreenToGUIPoint(Vector2 p) => p;
 	}
 }

@@ -1,23 +1,19 @@
 // Stand-in for the Unity engine's input: touches, mouse, keys and acceleration, all set by the host.
 // A tap or a swipe is spread over frames as a device delivers it: press, one frame held, release.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
-		public float deltaTime { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, LeftArrow = 276, RightArrow = 275, UpArrow = 273, DownArrow = 274, Menu = 319 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -33,21 +29,15 @@ namespace UnityEngine
 		static string s_typedPending = "", s_typed = "";
 		static HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static FrameInput s_current = new FrameInput();
-		static Vector2 s_guiPoint;
 
 		public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
-		public static bool multiTouchEnabled { get; set; }
 		public static Touch[] touches => s_current.touch.HasValue ? new[] { s_current.touch.Value } : new Touch[0];
 		public static int touchCount => s_current.touch.HasValue ? 1 : 0;
-		public static Touch GetTouch(int i) => touches[i];
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButtonDown(int b) => b == 0 && s_current.mouse == 1;
 		public static bool GetMouseButton(int b) => b == 0 && (s_current.mouse == 1 || s_current.mouse == 2);
 		public static bool GetMouseButtonUp(int b) => b == 0 && s_current.mouse == 3;
 		public static bool GetKeyDown(KeyCode k) => s_keysDown.Contains(k);
-		public static bool GetKey(KeyCode k) => s_keysDown.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => false;
-		public static bool anyKeyDown => s_keysDown.Count > 0 || s_current.mouse == 1;
 
 		/// <summary>True while taps or swipes wait for their frames.</summary>
 		public static bool Busy => s_queue.Count > 0;
@@ -56,9 +46,9 @@ namespace UnityEngine
 		public static void Tap(float x, float y)
 		{
 			var screen = new Vector2(x, Screen.height - y);
-			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Began, 1, EventType.MouseDown, x, y));
-			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Stationary, 2, EventType.Repaint, x, y));
-			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Ended, 3, EventType.MouseUp, x, y));
+			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Began, 1, EventType.MouseDown));
+			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Stationary, 2, EventType.Repaint));
+			s_queue.Enqueue(Frame(screen, Vector2.zero, TouchPhase.Ended, 3, EventType.MouseUp));
 		}
 
 		/// <summary>A swipe from the screen's centre by (dx, dy) screen pixels (y up), over three frames.</summary>
@@ -66,10 +56,10 @@ namespace UnityEngine
 		{
 			var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			var d = new Vector2(dx, dy);
-			s_queue.Enqueue(Frame(start, Vector2.zero, TouchPhase.Began, 1, EventType.Repaint, -1, -1));
-			s_queue.Enqueue(Frame(start + d * 0.5f, d * 0.5f, TouchPhase.Moved, 2, EventType.Repaint, -1, -1));
-			s_queue.Enqueue(Frame(start + d, d * 0.5f, TouchPhase.Moved, 2, EventType.Repaint, -1, -1));
-			s_queue.Enqueue(Frame(start + d, Vector2.zero, TouchPhase.Ended, 3, EventType.Repaint, -1, -1));
+			s_queue.Enqueue(Frame(start, Vector2.zero, TouchPhase.Began, 1, EventType.Repaint));
+			s_queue.Enqueue(Frame(start + d * 0.5f, d * 0.5f, TouchPhase.Moved, 2, EventType.Repaint));
+			s_queue.Enqueue(Frame(start + d, d * 0.5f, TouchPhase.Moved, 2, EventType.Repaint));
+			s_queue.Enqueue(Frame(start + d, Vector2.zero, TouchPhase.Ended, 3, EventType.Repaint));
 		}
 
 		public static void PressKey(KeyCode k) => s_keysPending.Add(k);
@@ -77,11 +67,10 @@ namespace UnityEngine
 		/// <summary>Text typed on the keyboard, delivered to the GUI in the next frame.</summary>
 		public static void Type(string text) => s_typedPending += text;
 
-		static FrameInput Frame(Vector2 pos, Vector2 delta, TouchPhase phase, int mouse, EventType gui, float gx, float gy)
+		static FrameInput Frame(Vector2 pos, Vector2 delta, TouchPhase phase, int mouse, EventType gui)
 		{
-			var f = new FrameInput { touch = new Touch { position = pos, deltaPosition = delta, phase = phase, tapCount = 1 }, mouse = mouse };
+			var f = new FrameInput { touch = new Touch { position = pos, deltaPosition = delta, phase = phase }, mouse = mouse };
 			f.guiEvents.Add(gui);
-			if (gui != EventType.Repaint) s_guiPoint = new Vector2(gx, gy);
 			return f;
 		}
 
@@ -100,8 +89,6 @@ namespace UnityEngine
 			Vector2 gui = s_current.touch.HasValue ? new Vector2(s_current.touch.Value.position.x, Screen.height - s_current.touch.Value.position.y) : new Vector2(-1, -1);
 			foreach (EventType t in s_current.guiEvents)
 				yield return new Event { type = t, mousePosition = gui, m_held = s_current.mouse == 2 };
-			if (s_keysDown.Contains(KeyCode.Escape))
-				yield return new Event { type = EventType.KeyDown, keyCode = KeyCode.Escape };
 			foreach (char c in s_typed)
 				yield return new Event { type = EventType.KeyDown, character = c };
 		}

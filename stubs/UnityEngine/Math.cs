@@ -8,18 +8,10 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -34,16 +26,11 @@ namespace UnityEngine
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
-		public float this[int i]
-		{
-			get => i == 0 ? x : i == 1 ? y : z;
-			set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
-		}
+		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 back => new Vector3(0, 0, -1);
@@ -51,18 +38,9 @@ namespace UnityEngine
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Normalize() { this = normalized; }
-		public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static Vector3 Normalize(Vector3 v) => v.normalized;
-		public static float Angle(Vector3 a, Vector3 b)
-		{
-			float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-			return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
-		}
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
 		{
 			Vector3 d = target - current;
@@ -71,7 +49,6 @@ namespace UnityEngine
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -86,9 +63,6 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Vector4 zero => new Vector4(0, 0, 0, 0);
-		public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-		public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
 	}
 
@@ -145,25 +119,6 @@ namespace UnityEngine
 			var q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
 			return q.Normalized();
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Lerp(a, b, t);
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < 1e-10f) return identity;
-			Vector3 r = Vector3.Cross(up, f).normalized;
-			if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Vector3.forward, f).normalized;
-			Vector3 u = Vector3.Cross(f, r);
-			float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
-			float tr = m00 + m11 + m22;
-			Quaternion q;
-			if (tr > 0) { float s = (float)Math.Sqrt(tr + 1) * 2; q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s); }
-			else if (m00 > m11 && m00 > m22) { float s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2; q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s); }
-			else if (m11 > m22) { float s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2; q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s); }
-			else { float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2; q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s); }
-			return q.Normalized();
-		}
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
 		Quaternion Normalized()
 		{
@@ -213,17 +168,6 @@ namespace UnityEngine
 			this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
 			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
 			this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
-		public Vector3 MultiplyPoint(Vector3 p) => MultiplyPoint3x4(p);
-
-		// Inverse of the 2D part (scale and translation) that GUI matrices use.
-		public Vector2 InverseGUIPoint(Vector2 p)
-		{
-			float a = this[0, 0], b = this[0, 1], c = this[1, 0], d = this[1, 1];
-			float det = a * d - b * c;
-			if (Math.Abs(det) < 1e-12f) return p;
-			float px = p.x - this[0, 3], py = p.y - this[1, 3];
-			return new Vector2((d * px - b * py) / det, (-c * px + a * py) / det);
-		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -244,17 +188,12 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Rect(Rect r) : this(r.x, r.y, r.width, r.height) { }
-		public float xMin { get => x; set { width += x - value; x = value; } }
-		public float yMin { get => y; set { height += y - value; y = value; } }
-		public float xMax { get => x + width; set => width = value - x; }
-		public float yMax { get => y + height; set => height = value - y; }
-		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-		public float left => x;
-		public float top => y;
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public Vector2 position => new Vector2(x, y);
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
 		public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
 		public static bool operator !=(Rect a, Rect b) => !(a == b);
 		public override bool Equals(object o) => o is Rect r && this == r;
@@ -268,21 +207,11 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white => new Color(1, 1, 1, 1);
-		public static Color black => new Color(0, 0, 0, 1);
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
-		public static Color blue => new Color(0, 0, 1, 1);
 		public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
-		public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
 		public override bool Equals(object o) => o is Color c && this == c;
 		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
 		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
@@ -293,46 +222,24 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int f) => Math.Abs(f);
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Atan(float f) => (float)Math.Atan(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Acos(float f) => (float)Math.Acos(f);
-		public static float Asin(float f) => (float)Math.Asin(f);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
-		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float MoveTowards(float c, float t, float d) => Math.Abs(t - c) <= d ? t : c + Sign(t - c) * d;
-		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Math.Abs(t - length); }
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
 	}
 
 	public static class Random
 	{
 		static System.Random s_rng = new System.Random();
-		public static void InitState(int seed) { s_rng = new System.Random(seed); }
 		public static float Range(float min, float max) => min + (float)s_rng.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : s_rng.Next(min, max);
-		public static float value => (float)s_rng.NextDouble();
 	}
 }

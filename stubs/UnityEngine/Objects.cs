@@ -16,7 +16,6 @@ namespace UnityEngine
 		string m_name = "";
 
 		public virtual string name { get => m_name; set => m_name = value ?? ""; }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() => m_id;
 
 		static bool IsNull(Object o) => o is null || o.m_destroyed;
@@ -47,10 +46,8 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, null, null, parent);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
@@ -61,10 +58,7 @@ namespace UnityEngine
 		internal void RenewIdentity() { m_id = s_nextId++; m_destroyed = false; }
 	}
 
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -74,7 +68,6 @@ namespace UnityEngine
 		internal bool m_isAsset;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			base.name = name;
@@ -83,16 +76,12 @@ namespace UnityEngine
 			AddComponentInternal(new Transform());
 			foreach (Type t in components) AddComponent(t);
 		}
-		internal GameObject(bool bare) { }
 
 		public Transform transform => (Transform)m_components[0];
 		public GameObject gameObject => this;
 		public string tag { get => m_tag; set => m_tag = value; }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) => m_tag == t;
 		public bool activeSelf => m_activeSelf;
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 		public bool activeInHierarchy
 		{
 			get
@@ -112,11 +101,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now && InScene) PlayerLoop.HierarchyActivationChanged(this, now);
 		}
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform c in transform) c.gameObject.SetActiveRecursively(value);
-			SetActive(value);
-		}
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type t)
@@ -134,7 +118,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type t) => m_components.FirstOrDefault(c => !c.m_destroyed && t.IsInstanceOfType(c));
-		public Component GetComponent(string type) => m_components.FirstOrDefault(c => !c.m_destroyed && c.GetType().Name == type);
 		public T[] GetComponents<T>() => m_components.Where(c => !c.m_destroyed && c is T).Cast<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -153,7 +136,6 @@ namespace UnityEngine
 
 		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -164,11 +146,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError($"SendMessage {method} has no receiver! ({name})");
-		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform c in transform) if (c.gameObject.activeInHierarchy) c.gameObject.BroadcastMessage(method, value, options);
 		}
 
 		public static GameObject Find(string name)
@@ -186,18 +163,8 @@ namespace UnityEngine
 			}
 			return PlayerLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) =>
 			PlayerLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			var go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
-			go.AddComponent<MeshRenderer>();
-			go.AddComponent<BoxCollider>();
-			return go;
-		}
 	}
 
 	public class Component : Object
@@ -207,20 +174,13 @@ namespace UnityEngine
 		public GameObject gameObject => m_gameObject;
 		public Transform transform => m_gameObject.transform;
 		public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
-		public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
-		public bool CompareTag(string t) => m_gameObject.CompareTag(t);
+		public string tag => m_gameObject.tag;
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => m_gameObject.GetComponent(t);
-		public Component GetComponent(string t) => m_gameObject.GetComponent(t);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool inactive) => m_gameObject.GetComponentsInChildren<T>(inactive);
 		public void SendMessage(string m) => m_gameObject.SendMessage(m);
-		public void SendMessage(string m, object v) => m_gameObject.SendMessage(m, v);
-		public void SendMessage(string m, object v, SendMessageOptions o) => m_gameObject.SendMessage(m, v, o);
-		public void SendMessage(string m, SendMessageOptions o) => m_gameObject.SendMessage(m, o);
-		public void BroadcastMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => m_gameObject.BroadcastMessage(m, v, o);
 	}
 
 	public class Behaviour : Component
@@ -237,7 +197,6 @@ namespace UnityEngine
 					PlayerLoop.Message(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
 	}
 
 	public class Coroutine : YieldInstruction
@@ -252,9 +211,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_started;
-		public bool useGUILayout { get; set; } = true;
 
-		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
 		public Coroutine StartCoroutine(string method, object value)
 		{
@@ -264,17 +221,11 @@ namespace UnityEngine
 			return PlayerLoop.StartCoroutine(this, (IEnumerator)mi.Invoke(this, args), method);
 		}
 		public void StopCoroutine(string method) => PlayerLoop.StopCoroutines(this, c => c.m_method == method);
-		public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, c => c.m_routine == routine);
-		public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutines(this, c => c == routine);
-		public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, c => true);
 
 		public void Invoke(string method, float time) => PlayerLoop.AddInvoke(this, method, time, -1);
 		public void InvokeRepeating(string method, float time, float repeatRate) => PlayerLoop.AddInvoke(this, method, time, repeatRate);
 		public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);
 		public void CancelInvoke(string method) => PlayerLoop.CancelInvoke(this, method);
-		public bool IsInvoking(string method) => PlayerLoop.IsInvoking(this, method);
-		public bool IsInvoking() => PlayerLoop.IsInvoking(this, null);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -301,11 +252,7 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) => Find(path);
-		public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-		public bool IsChildOf(Transform p) => this == p || (m_parent != null && m_parent.IsChildOf(p));
-		public void DetachChildren() { foreach (Transform c in m_children.ToList()) c.SetParent(null, true); }
 
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position, scale = lossyScale;
@@ -328,8 +275,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
 		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-		public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Quaternion rotation
 		{
@@ -342,47 +288,13 @@ namespace UnityEngine
 			get => m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition);
 			set => m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value);
 		}
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
 		public Matrix4x4 localToWorldMatrix => m_parent == null ? Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale) : m_parent.localToWorldMatrix * Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-		public void Translate(Vector3 d) => Translate(d, Space.Self);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(Vector3 d, Space space) => position += space == Space.Self ? TransformDirection(d) : d;
-		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(Vector3 euler, Space space)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space space)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (space == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
-		public void LookAt(Vector3 target, Vector3 up) { if (target != position) rotation = Quaternion.LookRotation(target - position, up); }
-		public void LookAt(Transform target) => LookAt(target.position);
 	}
 }

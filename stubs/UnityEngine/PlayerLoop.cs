@@ -199,8 +199,6 @@ namespace UnityEngine
 			s_invokes.Add(new InvokeEntry { owner = mb, method = method, time = Time.time + time, repeat = repeat });
 		internal static void CancelInvoke(MonoBehaviour mb, string method) =>
 			s_invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-			s_invokes.Any(i => i.owner == mb && (method == null || i.method == method));
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
 		{
@@ -237,7 +235,6 @@ namespace UnityEngine
 				case float until: return Time.time >= until;
 				case Coroutine other: return other.m_done;
 				case WWW www: return www.isDone;
-				case AsyncOperation op: return op.isDone;
 				default: return true;
 			}
 		}
@@ -321,7 +318,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcRoot == null)
@@ -338,7 +335,6 @@ namespace UnityEngine
 			root.name = srcRoot.name + "(Clone)";
 			foreach (Object o in map.Values)
 				if (o is Component c) Remap(c, map);
-			if (parent != null) root.transform.SetParent(parent, false);
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 			if (root.activeInHierarchy)

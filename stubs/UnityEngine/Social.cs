@@ -16,17 +16,14 @@ namespace UnityEngine
 		public static void LoadUsers(string[] ids, Action<IUserProfile[]> callback) => Active.LoadUsers(ids, callback);
 		public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
 		public static void ReportProgress(string id, double progress, Action<bool> callback) => Active.ReportProgress(id, progress, callback);
-		public static void LoadScores(string board, Action<IScore[]> callback) => Active.LoadScores(board, callback);
 		public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
-		public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
 	}
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-	public enum TimeScope { Today, Week, AllTime }
-	public enum UserScope { Global, FriendsOnly }
-	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
+	public enum TimeScope { AllTime }
+	public enum UserScope { Global }
 
 	public struct Range
 	{
@@ -38,44 +35,27 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
-		bool isFriend { get; }
-		UserState state { get; }
-		Texture2D image { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
 	{
 		void Authenticate(Action<bool> callback);
-		void LoadFriends(Action<bool> callback);
-		IUserProfile[] friends { get; }
 		bool authenticated { get; }
-		bool underage { get; }
 	}
 
 	public interface IScore
 	{
-		void ReportScore(Action<bool> callback);
-		string leaderboardID { get; set; }
 		long value { get; set; }
-		DateTime date { get; }
-		string formattedValue { get; }
 		string userID { get; }
-		int rank { get; }
 	}
 
 	public interface ILeaderboard
 	{
-		void SetUserFilter(string[] userIDs);
-		void LoadScores(Action<bool> callback);
-		bool loading { get; }
 		string id { get; set; }
 		UserScope userScope { get; set; }
 		Range range { get; set; }
 		TimeScope timeScope { get; set; }
-		IScore localUserScore { get; }
-		uint maxRange { get; }
 		IScore[] scores { get; }
-		string title { get; }
 	}
 
 	public interface ISocialPlatform
@@ -84,12 +64,9 @@ namespace UnityEngine.SocialPlatforms
 		void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback);
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 		void ReportScore(long score, string board, Action<bool> callback);
-		void LoadScores(string leaderboardID, Action<IScore[]> callback);
 		ILeaderboard CreateLeaderboard();
-		void ShowAchievementsUI();
 		void ShowLeaderboardUI();
 		void LoadScores(ILeaderboard board, Action<bool> callback);
-		bool GetLoading(ILeaderboard board);
 	}
 
 	/// <summary>The engine's own platform: one local player, scores kept in memory.</summary>
@@ -110,16 +87,13 @@ namespace UnityEngine.SocialPlatforms
 			if (!m_user.authenticated) { callback?.Invoke(false); return; }
 			if (!m_scores.TryGetValue(board ?? "", out List<IScore> list)) m_scores[board ?? ""] = list = new List<IScore>();
 			list.RemoveAll(s => s.userID == m_user.id && s.value <= score);
-			if (!list.Any(s => s.userID == m_user.id)) list.Add(new Score { leaderboardID = board, value = score, userID = m_user.id });
+			if (!list.Any(s => s.userID == m_user.id)) list.Add(new Score { value = score, userID = m_user.id });
 			Debug.Log($"Social: score {score} reported to {board}");
 			callback?.Invoke(true);
 		}
-		public void LoadScores(string board, Action<IScore[]> callback) =>
-			callback?.Invoke(m_scores.TryGetValue(board ?? "", out List<IScore> l) ? Ranked(l) : new IScore[0]);
 		static IScore[] Ranked(List<IScore> l) =>
-			l.OrderByDescending(s => s.value).Select((s, i) => (IScore)new Score { leaderboardID = s.leaderboardID, value = s.value, userID = s.userID, rank = i + 1 }).ToArray();
+			l.OrderByDescending(s => s.value).ToArray();
 		public ILeaderboard CreateLeaderboard() => new Leaderboard();
-		public virtual void ShowAchievementsUI() => Debug.Log("Social: achievements UI");
 		public virtual void ShowLeaderboardUI() => Debug.Log("Social: leaderboard UI");
 		public void LoadScores(ILeaderboard board, Action<bool> callback)
 		{
@@ -129,47 +103,29 @@ namespace UnityEngine.SocialPlatforms
 				: new IScore[0];
 			callback?.Invoke(lb.m_scores.Length > 0);
 		}
-		public bool GetLoading(ILeaderboard board) => false;
 	}
 
 	public class LocalUser : ILocalUser
 	{
 		public string userName { get; set; } = "Player";
 		public string id { get; set; } = "local-player";
-		public bool isFriend => false;
-		public UserState state => UserState.Online;
-		public Texture2D image => null;
-		public IUserProfile[] friends => new IUserProfile[0];
 		public bool authenticated { get; private set; }
-		public bool underage => false;
 		public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
-		public void LoadFriends(Action<bool> callback) => callback?.Invoke(true);
 	}
 
 	public class Score : IScore
 	{
-		public string leaderboardID { get; set; }
 		public long value { get; set; }
-		public DateTime date { get; set; } = DateTime.Now;
-		public string formattedValue => value.ToString();
 		public string userID { get; set; }
-		public int rank { get; set; }
-		public void ReportScore(Action<bool> callback) => Social.ReportScore(value, leaderboardID, callback);
 	}
 
 	public class Leaderboard : ILeaderboard
 	{
 		internal IScore[] m_scores = new IScore[0];
-		public void SetUserFilter(string[] userIDs) { }
-		public void LoadScores(Action<bool> callback) => Social.Active.LoadScores(this, callback);
-		public bool loading => false;
 		public string id { get; set; }
 		public UserScope userScope { get; set; }
 		public Range range { get; set; }
 		public TimeScope timeScope { get; set; }
-		public IScore localUserScore => null;
-		public uint maxRange => (uint)m_scores.Length;
 		public IScore[] scores => m_scores;
-		public string title => id;
 	}
 }
