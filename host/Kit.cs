@@ -71,8 +71,6 @@ public static class Kit
 		return r;
 	}
 
-	public static GUIStyle Style(int fontSize = 24) => new GUIStyle { fontSize = fontSize };
-
 	/// <summary>Builds a prefab: its objects are assets (no lifecycle) until instantiated.</summary>
 	public static GameObject Prefab(string name, Action<GameObject> build)
 	{

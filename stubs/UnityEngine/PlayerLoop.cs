@@ -248,12 +248,7 @@ namespace UnityEngine
 			SceneManager.ProcessPendingLoad();
 			Input.BeginFrame();
 
-			foreach (MonoBehaviour mb in Behaviours().Where(b => !b.m_started))
-			{
-				if (mb.m_started || !Live(mb)) continue;
-				mb.m_started = true;
-				Message(mb, "Start");
-			}
+			StartPending();
 
 			if (Time.timeScale > 0)
 			{
@@ -282,19 +277,15 @@ namespace UnityEngine
 			bool painted = false;
 			foreach (Event e in Input.GuiEvents())
 			{
-				GUI.BeginPass(e);
-				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
-				GUI.EndPass();
+				Paint(e);
 				painted |= e.type == EventType.Repaint;
 			}
 			// The frame that asks for a scene load is painted before the load, with what it switched
 			// on: that picture stays on screen while the scene loads.
 			if (SceneManager.m_pending != null && !painted)
 			{
-				foreach (MonoBehaviour mb in Behaviours().Where(b => !b.m_started && Live(b))) { mb.m_started = true; Message(mb, "Start"); }
-				GUI.BeginPass(new Event { type = EventType.Repaint, mousePosition = new Vector2(-1, -1) });
-				foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
-				GUI.EndPass();
+				StartPending();
+				Paint(new Event { type = EventType.Repaint, mousePosition = new Vector2(-1, -1) });
 			}
 
 			foreach (var d in s_destroyQueue.Where(d => d.time <= Time.time).ToList())
@@ -302,6 +293,23 @@ namespace UnityEngine
 				s_destroyQueue.Remove(d);
 				DestroyNow(d.obj);
 			}
+		}
+
+		static void StartPending()
+		{
+			foreach (MonoBehaviour mb in Behaviours().Where(b => !b.m_started))
+			{
+				if (mb.m_started || !Live(mb)) continue;
+				mb.m_started = true;
+				Message(mb, "Start");
+			}
+		}
+
+		static void Paint(Event e)
+		{
+			GUI.BeginPass(e);
+			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.m_started) { GUI.BeginBehaviour(mb); Message(mb, "OnGUI"); }
+			GUI.EndPass();
 		}
 
 		static bool Live(MonoBehaviour mb) => !mb.m_destroyed && mb.m_enabled && mb.gameObject.activeInHierarchy && mb.gameObject.InScene;
