@@ -127,7 +127,6 @@ public class AdsTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("AwardedVideoCompleted", 2, 150, "ShowAllert(\"Awarded Video\", \"You've got 150 coins.\", \"Ok\")")]
 	[InlineData("AwardedVideoCompleted", 0, 0, null)]
 	[InlineData("AwardedVideoCanceled", 2, 0, "ShowAllert(\"Awarded Video\", \"Awarded video was canceled\", \"Ok\")")]
 	public void AwardedVideoOutcomesInTheMenu(string message, int calledFrom, int coins, string alert)

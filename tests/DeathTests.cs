@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Death, game over, rewind, revive, pause and the tutorial, through the main world's HUD and contacts.</summary>
 public class DeathTests : GameTest
 {
-	const string c_pause = "tap 42 42", c_rewind = "tap 42 598", c_headstart = "tap 42 320", c_skip = "tap 568 440";
+	const string c_pause = "tap 42 42", c_rewind = "tap 42 598", c_headstart = "tap 42 320", c_skip = "tap 568 440", c_watch = "tap 1094 598";
 
 	CharacterScript m_char;
 
@@ -255,9 +255,8 @@ public class DeathTests : GameTest
 			Run("native PlatformsSwitcher VungleVideoFinished");
 		else
 		{
-			// what the HUD's watch button leaves for the video's answer
-			PlayerPrefs.SetInt("AwardedVideoCalledFrom", 1);
-			Run("native NativeEventsController AwardedVideoCompleted");
+			Assert.Contains("tex=IngameHUD.m_watchBtn", Run("gui"));
+			Run(c_watch);
 			Assert.Equal(1, PlayerPrefs.GetInt("AwardedVideoPlayed"));
 		}
 		Assert.False(Timer);

@@ -167,13 +167,13 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void SponsoredVideoWithoutFillFetchesOneAndTellsThePlayer()
+	public void SponsoredVideoGivesCoinsPerVideo()
 	{
 		Run(OpenStore, "tap 943 135", "swipe up");
 		int mark = AndroidJavaObject.CallLog.Count;
-		Run("tap 908 530");
-		Assert.Contains(CallsSince(mark), l => l.Contains("AdsSdkFetchVideoAd"));
-		Assert.Contains(CallsSince(mark), l => l.Contains("Video not available"));
+		Run("tap 908 530", "wait 0.1", "tap 908 530", "wait 0.1");
+		Assert.Equal(300, Pref("CoinsCount"));
+		Assert.Equal(2, CallsSince(mark).Count(l => l.Contains("You've got 150 coins.")));
 		Assert.Equal(0, Pref("AwardedVideoCalledFrom"));
 	}
 }

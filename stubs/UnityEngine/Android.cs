@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's Java bridge (AndroidJavaObject, AndroidJavaClass). It stands in
-// for the native plugin com.telrolin.plugin.JNBridge as a device without its services: every call
-// is logged, nothing is shown, queries answer empty, and a purchase or a restore answers through
-// the callbacks the plugin sends with UnitySendMessage (purchase failed, restore with nothing).
+// for the native plugin com.telrolin.plugin.JNBridge as a device without billing or leaderboard
+// services: every call is logged, nothing is shown, queries answer empty, and a purchase or a restore
+// answers through the callbacks the plugin sends with UnitySendMessage (purchase failed, restore with
+// nothing). Its ad network has fill for awarded videos: once initialised a video is ready, and a shown
+// video answers AwardedVideoCompleted on the next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,8 +55,7 @@ namespace UnityEngine
 			string line = $"[native] {method}({string.Join(", ", args.Select(Describe))})";
 			CallLog.Add(line);
 			Debug.Log(line);
-			if (m_className == "com.telrolin.plugin.JNBridge") Plugin(method, args);
-			return null;
+			return m_className == "com.telrolin.plugin.JNBridge" ? Plugin(method, args) : null;
 		}
 
 		static string Describe(object a) => a switch
@@ -66,12 +67,19 @@ namespace UnityEngine
 			_ => a.ToString(),
 		};
 
-		/// <summary>The plugin's answers on a device without billing: a purchase fails, a restore finds nothing.</summary>
-		static void Plugin(string method, object[] args)
+		static bool s_adsInitialized;
+
+		/// <summary>The plugin's answers: a purchase fails, a restore finds nothing, an awarded video is ready and completes.</summary>
+		static object Plugin(string method, object[] args)
 		{
+			s_adsInitialized |= method == "AdsSdkInitialize";
+			if (method == "AwardedVideoIsAvailable") return s_adsInitialized;
+			if (method == "AdsSdkShowAwardedVideo" && s_adsInitialized)
+				PlayerLoop.NextFrame(() => GameObject.Find("NativeEventsController")?.SendMessage("AwardedVideoCompleted", "", SendMessageOptions.DontRequireReceiver));
 			string answer = method == "InAppPurchase" ? "InAppPurchaseFailedCallback" : method == "InAppRestore" ? "InAppRestoreCallbackIsReady" : null;
 			GameObject receiver = GameObject.Find("InAppManager");
 			if (answer != null && receiver != null) receiver.SendMessage(answer, "", SendMessageOptions.DontRequireReceiver);
+			return null;
 		}
 	}
 

@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<(Object obj, float time)> s_destroyQueue = new List<(Object, float)>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
+		static readonly List<Action> s_nextFrame = new List<Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static float s_fixedAccumulator;
 
@@ -33,13 +34,15 @@ namespace UnityEngine
 				go.m_destroyed = true;
 				foreach (Component c in go.m_components) c.m_destroyed = true;
 			}
-			s_objects.Clear(); s_destroyQueue.Clear(); s_coroutines.Clear(); s_invokes.Clear();
+			s_objects.Clear(); s_destroyQueue.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_nextFrame.Clear();
 			s_fixedAccumulator = 0;
 			Time.Reset(); Input.Reset(); GUI.Reset(); PlayerPrefs.DeleteAll();
 			SceneManager.Reset(); Resources.Reset();
 		}
 
 		internal static void Register(GameObject go) => s_objects.Add(go);
+		/// <summary>Runs an action at the start of the next frame, as UnitySendMessage delivers the native plugin's answers.</summary>
+		internal static void NextFrame(Action action) => s_nextFrame.Add(action);
 		internal static IEnumerable<GameObject> SceneObjects() => s_objects.Where(g => g.InScene).ToList();
 		internal static IEnumerable<Component> SceneComponents() => SceneObjects().SelectMany(g => g.m_components.Where(c => !c.m_destroyed)).ToList();
 
@@ -249,6 +252,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 
 			StartPending();
+			foreach (Action action in s_nextFrame.ToList()) { s_nextFrame.Remove(action); action(); }
 
 			if (Time.timeScale > 0)
 			{
