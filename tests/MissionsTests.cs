@@ -146,6 +146,20 @@ public class MissionsTests : GameTest
 	}
 
 	[Fact]
+	public void ActionFinishReportsItsAchievementInTheFirstSetAndOneReachedAfterButSkipsDoNot()
+	{
+		PlayerPrefs.SetInt("CurrentMissionsIndex", 2);
+		PlayerPrefs.SetInt("CoinsCount", 80);
+		SceneManager.LoadNow("MenuScene");
+		AndroidJavaObject.CallLog.Clear();
+		Run("tap 900 209", "tap 1002 260", "tap 1002 370", "tap 758 480");
+		Assert.Equal("Rate Kite Surfer", Current()[2]);
+		Run("tap 758 480");
+		Assert.Equal(new[] { "[native] ReportProgress(\"CgkIi7_0k9kfEAIQCg\", 1)", "[native] ReportProgress(\"CgkIi7_0k9kfEAIQDQ\", 1)" },
+			AndroidJavaObject.CallLog.Where(l => l.Contains("ReportProgress")));
+	}
+
+	[Fact]
 	public void CloseFromGameOverReturnsToIt()
 	{
 		StartRun(0);

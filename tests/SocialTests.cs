@@ -40,6 +40,23 @@ public class SocialTests : GameTest
 		Assert.Equal("1 Player 500", Labels());
 	}
 
+	[Fact]
+	public void FriendsListOffShowsNoFriendsScoresInSocialAndGameOver()
+	{
+		Run("tap 568 431", "tap 728 500", "tap 1048 70");
+		OpenSocialAndJoin();
+		Assert.True(FB.IsLoggedIn);
+		Assert.Contains("[native] SubmitScore(\"YOUR_LEADERBOARD_ID\", 0)", AndroidJavaObject.CallLog);
+		Assert.Equal("", Labels());
+
+		World(0);
+		Run("contact Rock(Clone) Character", "tap 568 440", "wait 0.1");
+		string screen = Run("gui");
+		Assert.Contains("tex=GameoverGUI.m_fbBtn", screen);
+		Assert.DoesNotContain("\"Player\"", screen);
+		Assert.DoesNotContain("LOADING SCORES", screen);
+	}
+
 	[Theory]
 	[InlineData("{'data':[{'user':{'id':'1','name':'A'},'score':50},{'user':{'id':'2','name':'B'},'score':0},{'user':{'id':'3','name':'C'},'score':30},{'user':{'id':'4','name':'D'},'score':-5}]}", null, "1 A 50 2 C 30")]
 	[InlineData("{'data':[{'user':{'id':'2','name':'B'},'score':0}]}", null, "No Scores Found")]

@@ -404,7 +404,7 @@ public class GameoverGUI : MonoBehaviour
             GUI.DrawTexture(m_gcBtnRect, m_gcBtn);
             GUI.color = Color.white;
         
-        if (FB.IsLoggedIn)
+        if (FB.IsLoggedIn && PlayerPrefs.GetInt("FrndsListState", 1) == 1)
 		{
 				if (m_highscoreUsers != null && m_highscoreUsers.Length > 0)
 				{
@@ -455,7 +455,7 @@ public class GameoverGUI : MonoBehaviour
 				}	
 
 		}
-		else
+		else if (!FB.IsLoggedIn)
 		{
 		    if ( GUI.RepeatButton(m_fbJoinRect, string.Empty, m_emptyStyle) )
 			{

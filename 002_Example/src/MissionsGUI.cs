@@ -303,6 +303,7 @@ public class MissionsGUI : MonoBehaviour {
 	
 	private void FinishMission(string currMission) {
 		PlayerPrefs.SetInt(currMission + "_Finished", 1);
+		GameObject.Find("SocialController").GetComponent<SocialController>().SubmitAchievement(PlayerPrefs.GetString(currMission + "_PlayId", string.Empty));
 		UpdateMissionsIndex();
 	}
 	

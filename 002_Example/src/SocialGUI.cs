@@ -367,7 +367,7 @@ public class SocialGUI : MonoBehaviour
 		GUI.Label (m_inviteRect, "INVITE", m_inviteBtnStyle);
 		GUI.color = Color.white;
 
-		if (FB.IsLoggedIn) {
+		if (FB.IsLoggedIn && PlayerPrefs.GetInt ("FrndsListState", 1) == 1) {
 			if (m_highscoreUsers != null && m_highscoreUsers.Length > 0) {
 				// users
 				// scrollbar style
@@ -407,7 +407,7 @@ public class SocialGUI : MonoBehaviour
 			} else {
 				GUI.Label (m_usersScRect, scoresCallback, m_rankStyle);
 			}
-		} else {
+		} else if (!FB.IsLoggedIn) {
 			if (GUI.RepeatButton (m_fbJoinRect, string.Empty, m_emptyStyle)) {
 				if (Event.current.type == EventType.Used) {
 					List<string> permissions = new List<string>();

@@ -960,6 +960,7 @@ public class StatsManager : MonoBehaviour
             PlayerPrefs.SetString("CurrentMission1", mission.Name);
             PlayerPrefs.SetInt(mission.Name + "_Skip", mission.SkipPrice);
             PlayerPrefs.SetString(mission.Name + "_Action", mission.Action);
+            PlayerPrefs.SetString(mission.Name + "_PlayId", mission.GooglePlayId);
 
             mission2 = m_missionsList[3 * m_currMissionsIndex + 1];
             if (mission2 == null)
@@ -970,6 +971,7 @@ public class StatsManager : MonoBehaviour
             PlayerPrefs.SetString("CurrentMission2", mission2.Name);
             PlayerPrefs.SetInt(mission2.Name + "_Skip", mission2.SkipPrice);
             PlayerPrefs.SetString(mission2.Name + "_Action", mission2.Action);
+            PlayerPrefs.SetString(mission2.Name + "_PlayId", mission2.GooglePlayId);
 
             mission3 = m_missionsList[3 * m_currMissionsIndex + 2];
             if (mission3 == null)
@@ -980,6 +982,7 @@ public class StatsManager : MonoBehaviour
             PlayerPrefs.SetString("CurrentMission3", mission3.Name);
             PlayerPrefs.SetInt(mission3.Name + "_Skip", mission3.SkipPrice);
             PlayerPrefs.SetString(mission3.Name + "_Action", mission3.Action);
+            PlayerPrefs.SetString(mission3.Name + "_PlayId", mission3.GooglePlayId);
 
             // Starting a new set blocks score-mission updates until the flag is cleared.
             m_missionsChanged = true;
