@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start: the menu's objects open their screens, and the main world's run starts.</summary>
+/// <summary>The start: the menu's objects open their screens, the main world's run starts, and the engine stand-in's taps and messages.</summary>
 public class HostTests : GameTest
 {
 	static (float x, float y) Button(string tag) => System.Array.Find(MenuScene.Buttons, b => b.tag == tag) is var b ? (b.x, b.y) : default;
@@ -69,5 +69,28 @@ public class HostTests : GameTest
 		Run("wait 3");
 		Assert.True(hud.m_currScore > early, $"score {hud.m_currScore} after {early}");
 		Assert.Contains("\"" + hud.m_currScore + "\"", Run("gui"));
+	}
+
+	[Fact]
+	public void TapThatOpensSettingsLeavesTheSlidersAndASliderFollowsItsOwnTap()
+	{
+		PlayerPrefs.SetInt("TipsState", 0);
+		PlayerPrefs.SetInt("CurrentMissionsIndex", 2);
+		UnityEngine.SceneManagement.SceneManager.LoadNow("MainScene");
+		Run("wait 1", "tap 42 42", "tap 770 230");
+		Assert.True(Enabled<SettingsGUI>("SettingsGUI"));
+		Assert.Equal((-1f, -1f), (PlayerPrefs.GetFloat("SfxVolume", -1), PlayerPrefs.GetFloat("MusicVolume", -1)));
+
+		Run("tap 900 220");
+		Assert.Equal(0.93f, PlayerPrefs.GetFloat("SfxVolume", -1), 2);
+	}
+
+	[Fact]
+	public void NativeMessageWithAnUnfittingArgumentIsLoggedAndTheHostGoesOn()
+	{
+		string output = SocialTests.Output("native StoreGUI purchaseSucceededEvent x");
+		Assert.Contains("Error: Failed to call function purchaseSucceededEvent of class StoreGUI", output);
+		Assert.StartsWith("scene MenuScene", Run("gui"));
+		Assert.Equal(0, PlayerPrefs.GetInt("CoinsCount", 0));
 	}
 }

@@ -199,7 +199,11 @@ namespace UnityEngine
 		{
 			Record("slider", r, value.ToString("0.##"), null);
 			Event e = Event.current;
-			if ((e.type == EventType.MouseDown || e.type == EventType.MouseUp) && Hit(r))
+			// it follows only a press that began on it, and that press's release
+			var key = (s_owner?.GetInstanceID() ?? 0, ToScreen(r));
+			bool down = e.type == EventType.MouseDown && Hit(r) && !s_pressFound;
+			if (down) { s_pressFound = true; s_pressed.Add(key); }
+			if (down || (e.type == EventType.MouseUp && s_pressed.Remove(key)))
 			{
 				Rect s = ToScreen(r);
 				float t = (e.mousePosition.x - s.x) / Math.Max(1, s.width);

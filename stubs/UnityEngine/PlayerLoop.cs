@@ -66,6 +66,11 @@ namespace UnityEngine
 			if (mi == null && value == null) mi = FindMethod(mb.GetType(), method, 1);
 			if (mi == null) return false;
 			object[] args = mi.GetParameters().Length == 0 ? Array.Empty<object>() : new[] { ConvertArg(value, mi.GetParameters()[0].ParameterType) };
+			if (args.Length == 1 && !Fits(args[0], mi.GetParameters()[0].ParameterType))
+			{
+				Debug.LogError($"Failed to call function {method} of class {mb.GetType().Name}: the argument {value} does not fit {mi.GetParameters()[0].ParameterType.Name}");
+				return true;
+			}
 			object r = Invoke(mb, mi, args);
 			if (r is IEnumerator e) StartCoroutine(mb, e, method);
 			return true;
@@ -77,6 +82,8 @@ namespace UnityEngine
 			if (t.IsInstanceOfType(value)) return value;
 			try { return Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture); } catch { return value; }
 		}
+
+		static bool Fits(object arg, Type t) => arg == null ? !t.IsValueType : t.IsInstanceOfType(arg);
 
 		static object Invoke(object target, MethodInfo mi, object[] args)
 		{
