@@ -29,13 +29,16 @@ public class AdsTests : GameTest
 		Assert.True(Called(call), string.Join("\n", AndroidJavaObject.CallLog));
 	}
 
-	[Fact]
-	public void BannerFailureRetriesAfterFiveSeconds()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void BannerFailureRetriesAfterFiveSecondsUnlessHidden(bool hidden)
 	{
 		Run("native AdsController BannerAdLoadedCallbackFail", "wait 4.8");
 		Assert.False(Called("AdsSdkShowBannerAd()"));
+		if (hidden) Run("native AdsController HideBannerAd");
 		Run("wait 0.4");
-		Assert.True(Called("AdsSdkShowBannerAd()"));
+		Assert.Equal(!hidden, Called("AdsSdkShowBannerAd()"));
 	}
 
 	[Fact]

@@ -221,6 +221,9 @@ public class DeathTests : GameTest
 		Assert.Equal(rewinds ? 0 : 1, hud.m_currCoins);
 		Assert.Equal(rewinds, coin.enabled);
 		Assert.Contains($"tex={button}\n", Run("gui"));
+		// a second press: the greyed-out button spends nothing, the unlocked one another rewind
+		Run(c_rewind);
+		Assert.Equal(System.Math.Max(0, count - 1 - removeRewind), PlayerPrefs.GetInt("RewindCount"));
 	}
 
 	[Fact]

@@ -171,6 +171,20 @@ public class EffectsTests : GameTest
 		Assert.Equal(-32 * height / 640f, bar.pixelInset.y);
 	}
 
+	[Fact]
+	public void DCRewardPopupGrowsToItsScreenSizeAndStops()
+	{
+		Screen.height = 320;
+		World();
+		GUITexture popup = Character.m_dcComplTxt;
+		popup.gameObject.SetActive(true);
+		Run("wait 1");
+		float width = popup.pixelInset.width;
+		Assert.InRange(width, 256, 1.2f * 256);
+		Run("wait 1");
+		Assert.Equal(width, popup.pixelInset.width);
+	}
+
 	[Theory]
 	[InlineData(60, "green")]
 	[InlineData(20, "yellow")]

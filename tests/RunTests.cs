@@ -60,6 +60,23 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void AFiniteCourseBuildsEverySegmentItQueuedThenStops()
+	{
+		Play();
+		IslandsManager manager = UnityEngine.Object.FindObjectOfType<IslandsManager>();
+		(manager.m_level3Count, manager.m_level4Count, manager.m_level5Count) = (0, 0, 1);
+		var built = new System.Collections.Generic.List<GameObject>();
+		for (int i = 0; i < 5; i++)
+		{
+			manager.StartCreateCoroutine();
+			Run("wait 0.3");
+			if (!built.Contains(manager.m_lastCreated)) built.Add(manager.m_lastCreated);
+		}
+		// level 2's three islands and level 5's one; the fifth call finds the course done
+		Assert.Equal(4, built.Count);
+	}
+
+	[Fact]
 	public void TheTutorialIslandsComeFirstThenTheLevels()
 	{
 		Play(tips: 1);
@@ -300,6 +317,15 @@ public class RunTests : GameTest
 		spots[0].m_bonusPrefabs = Array.FindAll(spots[0].m_bonusPrefabs, p => p.tag == "Wind");
 		spots[0].SendMessage("CreateBonus");
 		Assert.Equal(before + 1, spots[0].transform.childCount);
+	}
+
+	[Fact]
+	public void ChallengeLastCompletedAndPlayedLastYearStartsANewDay()
+	{
+		int lastYear = DateTime.Now.Year - 1;
+		Play(prefs: new[] { ("NextDCIndex", 3), ("DCCompleted", 1), ("LastDCPlayedYear", lastYear), ("LastDCPlayedDay", 366),
+			("LastDCCompletedYear", lastYear), ("LastDCCompletedDay", 366) });
+		Assert.Equal((1, 0, 0), (PlayerPrefs.GetInt("DayChanged"), PlayerPrefs.GetInt("NextDCIndex"), PlayerPrefs.GetInt("DCCompleted")));
 	}
 
 	[Fact]

@@ -116,6 +116,18 @@ public class StoreTests : GameTest
 		Assert.Equal("Kite2", GameObject.Find("Kite").GetComponent<MeshFilter>().sharedMesh.name);
 	}
 
+	[Fact]
+	public void ARoomChosenWhileASlideRunsSlidesOnTheNextArrow()
+	{
+		Run(OpenStore, BoardsTab);
+		CharacterSelectorScript selector = GameObject.Find("CharacterSelector").GetComponent<CharacterSelectorScript>();
+		selector.m_animSpeed = 5f;
+		Run(Right, "tap 568 230", "wait 0.5", Right, "wait 0.5");
+		Assert.Equal((CharacterSelectorScript.ERoom.eKites, 1), (selector.GetCurrentRoom(), selector.GetCurrentRoomSelection()));
+		Assert.Equal(selector.m_kitePositions[0] - selector.m_posOffsets[1], selector.m_kites[0].localPosition.x, 3);
+		Assert.Equal(selector.m_boardPositions[0] - selector.m_posOffsets[2], selector.m_boards[0].localPosition.x, 3);
+	}
+
 	[Theory]
 	[InlineData("coin_pack_2", "CoinsCount", 2500, null, 0)]
 	[InlineData("double_coins", "DoubleCoins", 1, null, 0)]

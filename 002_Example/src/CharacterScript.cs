@@ -374,15 +374,15 @@ public class CharacterScript : MonoBehaviour
         int dcPlDay = PlayerPrefs.GetInt("LastDCPlayedDay", -1);
 		
 		int dayChanged = 0;
-		// A new day is set when no completion date is saved, or when the year is the same or later
-		// and the day of the year is later.
-		if(dcDay == -1 && dcYear == -1 || (currYear >= dcYear && currDay > dcDay)){
+		// A new day is set when no completion date is saved, or when the year is later, or the year
+		// is the same and the day of the year is later.
+		if(dcDay == -1 && dcYear == -1 || currYear > dcYear || (currYear == dcYear && currDay > dcDay)){
 			dayChanged = 1;
 		}
 		
 		// Daily challenge progress is reset when the last day the challenge was played is before
 		// today.
-		if(currYear >= dcPlYear && currDay > dcPlDay){
+		if(currYear > dcPlYear || (currYear == dcPlYear && currDay > dcPlDay)){
 			PlayerPrefs.SetInt("NextDCIndex", 0);
 			PlayerPrefs.SetInt("DCCompleted", 0);
 		}

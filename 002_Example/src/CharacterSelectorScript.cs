@@ -173,7 +173,7 @@ public class CharacterSelectorScript : MonoBehaviour
 			base.transform.localPosition = new Vector3(base.transform.localPosition.x, this.m_camPositions[(int)this.m_selectedRoom], base.transform.localPosition.z);
 		}
 		// While a slide runs, the room it animates is kept so a room change can't redirect the
-		// half-finished move.
+		// half-finished move; the slide's end takes up the room shown.
 		if (!this.m_switchAnimStarted)
 		{
 			this.m_selectedBefore = this.m_selectedRoom;
@@ -214,6 +214,7 @@ public class CharacterSelectorScript : MonoBehaviour
 			this.m_switchAnimStarted = false;
 			this.m_animTime = 0f;
 			this.m_currDirection = CharacterSelectorScript.ESwitchDirection.eNone;
+			this.m_selectedBefore = this.m_selectedRoom;
 		}
 	}
 }

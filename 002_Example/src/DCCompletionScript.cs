@@ -112,12 +112,12 @@ public class DCCompletionScript : MonoBehaviour
 	private void GrowCompletion()
 	{
 		Rect pixelInset = base.GetComponent<GUITexture>().pixelInset;
-		// Grows by 20% per 0.02 s tick.
+		// Grows by 20% per 0.02 s tick; the inset is already scaled to the screen.
 		int num = (int)(pixelInset.width * 1.2f);
-		pixelInset.x = -DeviceManager.guiScale() * (float)num / 2f;
-		pixelInset.y = -DeviceManager.guiScale() * (float)num / 2f;
-		pixelInset.width = DeviceManager.guiScale() * (float)num;
-		pixelInset.height = DeviceManager.guiScale() * (float)num;
+		pixelInset.x = -(float)num / 2f;
+		pixelInset.y = -(float)num / 2f;
+		pixelInset.width = (float)num;
+		pixelInset.height = (float)num;
 		base.GetComponent<GUITexture>().pixelInset = pixelInset;
 		// Stops once the frame reaches m_dstSize scaled to the screen; the icon grows only while
 		// the frame does.
@@ -127,10 +127,10 @@ public class DCCompletionScript : MonoBehaviour
 		}
 		pixelInset = base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset;
 		num = (int)(pixelInset.width * 1.2f);
-		pixelInset.x = -DeviceManager.guiScale() * (float)num / 2f;
-		pixelInset.y = -DeviceManager.guiScale() * (float)num / 2f;
-		pixelInset.width = DeviceManager.guiScale() * (float)num;
-		pixelInset.height = DeviceManager.guiScale() * (float)num;
+		pixelInset.x = -(float)num / 2f;
+		pixelInset.y = -(float)num / 2f;
+		pixelInset.width = (float)num;
+		pixelInset.height = (float)num;
 		base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset = pixelInset;
 	}
 }

@@ -29,7 +29,7 @@ public class DisplayFPS : MonoBehaviour
 	{
 		this.m_timeleft -= Time.deltaTime;
 		// Each frame's rate is scaled by timeScale, so a paused game adds 0 to the average.
-		this.m_accum += Time.timeScale / Time.deltaTime;
+		this.m_accum += (Time.deltaTime > 0f) ? (Time.timeScale / Time.deltaTime) : 0f;
 		this.m_frames++;
 		if ((double)this.m_timeleft <= 0.0)
 		{

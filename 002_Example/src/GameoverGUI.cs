@@ -190,13 +190,16 @@ public class GameoverGUI : MonoBehaviour
 	{
 			if (arg.index >= 0)
 			{
+					SocialGUI.HighscoreUser[] users = m_highscoreUsers;
 					WWW www = new WWW(arg.url);
 					yield return www;
 					
-					if (www.texture != null)
+					// Kept only while its list is still the one shown.
+					if (www.texture != null && users == m_highscoreUsers)
 					{
 							m_highscoreUsers[arg.index].Image = www.texture;
 					}
+					www.Dispose();
 			}
 	}
 	

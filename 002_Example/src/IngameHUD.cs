@@ -176,8 +176,8 @@ public class IngameHUD : MonoBehaviour {
 				GUI.color = new Color(1,1,1,.75f);
 				
 				// m_rewindPressed makes a hold spend one rewind, not one per OnGUI call; releasing
-				// the button clears it.
-				if(!m_rewindPressed)
+				// the button clears it. A greyed-out button starts none.
+				if(!m_rewindPressed && m_rewindActive)
 				{
 					m_currRewindCount = PlayerPrefs.GetInt("RewindCount",0);
 					

@@ -606,7 +606,8 @@ public class IslandsManager : MonoBehaviour
 			m_level5Created++;
 		}
 		// Each call to CreateIsland takes the oldest queued pick from m_randomsArray /
-		// m_randomsGoArr and queues one new pick, so the queue stays about three deep. If the
+		// m_randomsGoArr, queues one new pick while the Added counters allow, and builds the
+		// taken pick, so the queue stays about three deep. If the
 		// queue is empty when dstArray is set, m_randomsArray[0] throws, so Awake must always seed
 		// it first.
 		if (dstArray != null)
@@ -667,7 +668,7 @@ public class IslandsManager : MonoBehaviour
 				nextDstList = m_lvl4Indices;
 				m_level4Added++;
 			}
-			else if (m_level5Added < m_level5Count - 1)
+			else if (m_level5Added < m_level5Count)
 			{
 				nextDstArr = m_level5Obs;
 				nextDstList = m_lvl5Indices;
@@ -688,72 +689,72 @@ public class IslandsManager : MonoBehaviour
 					}
 				}
 				m_randomsGoArr.Add(nextDstArr);
-				// This toggles between the two curve types on every island that is created.
-				m_currObjType = (ECurvedType)(((int)(m_currObjType + 1)) % 2);
-				List<KeyValuePair<int, float>> childsList = new List<KeyValuePair<int, float>>();
-				// Children named "Destroyed" are skipped. The rest are renamed Obstacle1,
-				// Obstacle2, ... by their distance to the moving parent, nearest first. Other code
-				// can then find segments by these names.
-				for (int i = 0; i < m_parentObj.transform.childCount; i++)
+			}
+			// This toggles between the two curve types on every island that is created.
+			m_currObjType = (ECurvedType)(((int)(m_currObjType + 1)) % 2);
+			List<KeyValuePair<int, float>> childsList = new List<KeyValuePair<int, float>>();
+			// Children named "Destroyed" are skipped. The rest are renamed Obstacle1,
+			// Obstacle2, ... by their distance to the moving parent, nearest first. Other code
+			// can then find segments by these names.
+			for (int i = 0; i < m_parentObj.transform.childCount; i++)
+			{
+				if (!(m_parentObj.transform.GetChild(i).gameObject.name == "Destroyed"))
 				{
-					if (!(m_parentObj.transform.GetChild(i).gameObject.name == "Destroyed"))
+					childsList.Add(new KeyValuePair<int, float>(i, Vector3.Distance(m_parentObj.transform.GetChild(i).position, m_movementParent.transform.position)));
+				}
+			}
+			childsList.Sort((KeyValuePair<int, float> firstPair, KeyValuePair<int, float> nextPair) => firstPair.Value.CompareTo(nextPair.Value));
+			for (int i = 0; i < childsList.Count; i++)
+			{
+				m_parentObj.transform.GetChild(childsList[i].Key).name = "Obstacle" + (i + 1);
+			}
+			// Example: a queued index of 7 used with a 5-element dstArray becomes 2.
+			currentIndex %= dstArray.Length;
+			if ((bool)dstArray[currentIndex])
+			{
+				m_lastCreated = new GameObject(dstArray[currentIndex].name);
+				m_lastCreated.transform.parent = m_parentObj.transform;
+				m_lastCreated.transform.localPosition = m_nextPos;
+				m_lastCreated.transform.localRotation = m_nextRot;
+				// This is named Obstacle2 after the renaming pass above, so the newest segment
+				// takes that name whatever rank it had.
+				m_lastCreated.name = "Obstacle2";
+				// Waiting one frame here spreads out the cost of creating the segment. The
+				// children are copied on the next frame, so nothing is spawned in the same
+				// frame as the renaming.
+				yield return null;
+				for (int j = 0; j < dstArray[currentIndex].transform.childCount; j++)
+				{
+					GameObject ch = dstArray[currentIndex].transform.GetChild(j).gameObject;
+					// On weak devices, children whose name contains "plane" (in any letter
+					// case) are left out of the copy.
+					if (ch.name.ToLower().Contains("plane") && DeviceManager.isWeakDevice())
 					{
-						childsList.Add(new KeyValuePair<int, float>(i, Vector3.Distance(m_parentObj.transform.GetChild(i).position, m_movementParent.transform.position)));
+						continue;
 					}
+					GameObject gameObject = UnityEngine.Object.Instantiate(ch, Vector3.zero, Quaternion.identity) as GameObject;
+					gameObject.transform.parent = m_lastCreated.transform;
+					gameObject.transform.localPosition = ch.transform.localPosition;
+					gameObject.transform.localRotation = ch.transform.localRotation;
+					gameObject.transform.localScale = ch.transform.localScale;
+					gameObject.transform.name = ch.name;
 				}
-				childsList.Sort((KeyValuePair<int, float> firstPair, KeyValuePair<int, float> nextPair) => firstPair.Value.CompareTo(nextPair.Value));
-				for (int i = 0; i < childsList.Count; i++)
-				{
-					m_parentObj.transform.GetChild(childsList[i].Key).name = "Obstacle" + (i + 1);
-				}
-				// Example: a queued index of 7 used with a 5-element dstArray becomes 2.
-				currentIndex %= dstArray.Length;
-				if ((bool)dstArray[currentIndex])
-				{
-					m_lastCreated = new GameObject(dstArray[currentIndex].name);
-					m_lastCreated.transform.parent = m_parentObj.transform;
-					m_lastCreated.transform.localPosition = m_nextPos;
-					m_lastCreated.transform.localRotation = m_nextRot;
-					// This is named Obstacle2 after the renaming pass above, so the newest segment
-					// takes that name whatever rank it had.
-					m_lastCreated.name = "Obstacle2";
-					// Waiting one frame here spreads out the cost of creating the segment. The
-					// children are copied on the next frame, so nothing is spawned in the same
-					// frame as the renaming.
-					yield return null;
-					for (int j = 0; j < dstArray[currentIndex].transform.childCount; j++)
-					{
-						GameObject ch = dstArray[currentIndex].transform.GetChild(j).gameObject;
-						// On weak devices, children whose name contains "plane" (in any letter
-						// case) are left out of the copy.
-						if (ch.name.ToLower().Contains("plane") && DeviceManager.isWeakDevice())
-						{
-							continue;
-						}
-						GameObject gameObject = UnityEngine.Object.Instantiate(ch, Vector3.zero, Quaternion.identity) as GameObject;
-						gameObject.transform.parent = m_lastCreated.transform;
-						gameObject.transform.localPosition = ch.transform.localPosition;
-						gameObject.transform.localRotation = ch.transform.localRotation;
-						gameObject.transform.localScale = ch.transform.localScale;
-						gameObject.transform.name = ch.name;
-					}
-					m_lastCreated.SetActive(true);
-					// Whichever sea side is further back in z is moved to the new segment's start.
-					// The two sides leapfrog each other along the course.
-					int num2 = ((m_seaSides[0].transform.localPosition.z < m_seaSides[1].transform.localPosition.z) ? 0 : 1);
-					m_seaSides[num2].transform.localPosition = m_nextPos;
-					// Coins and obstacles are filled in over later frames by these coroutines.
-					// m_lastCreated may change before they finish, so each coroutine works on the
-					// object passed to it.
-					StartCoroutine("InstantiateCoinsCoroutine", m_lastCreated);
-					StartCoroutine("InstantiatePrefabsCoroutine", m_lastCreated);
-					// NextPosition is read right away from the copied children, because the
-					// coroutines do not create it.
-					Transform transform = m_lastCreated.transform.FindChild("NextPosition");
-					m_nextPos = transform.position;
-					m_nextRot = transform.rotation;
-					yield return new WaitForSeconds(0.1f);
-				}
+				m_lastCreated.SetActive(true);
+				// Whichever sea side is further back in z is moved to the new segment's start.
+				// The two sides leapfrog each other along the course.
+				int num2 = ((m_seaSides[0].transform.localPosition.z < m_seaSides[1].transform.localPosition.z) ? 0 : 1);
+				m_seaSides[num2].transform.localPosition = m_nextPos;
+				// Coins and obstacles are filled in over later frames by these coroutines.
+				// m_lastCreated may change before they finish, so each coroutine works on the
+				// object passed to it.
+				StartCoroutine("InstantiateCoinsCoroutine", m_lastCreated);
+				StartCoroutine("InstantiatePrefabsCoroutine", m_lastCreated);
+				// NextPosition is read right away from the copied children, because the
+				// coroutines do not create it.
+				Transform transform = m_lastCreated.transform.FindChild("NextPosition");
+				m_nextPos = transform.position;
+				m_nextRot = transform.rotation;
+				yield return new WaitForSeconds(0.1f);
 			}
 		}
 	}

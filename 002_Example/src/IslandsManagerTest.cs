@@ -488,7 +488,7 @@ public class IslandsManagerTest : MonoBehaviour
             nextDstList         = m_lvl4Indices;
             m_level4Added++;
         }
-        else if (m_level5Added < m_level5Count - 1)
+        else if (m_level5Added < m_level5Count)
         {
             nextDstArr          = m_level5Obs;
             nextDstList         = m_lvl5Indices;

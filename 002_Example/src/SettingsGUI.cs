@@ -190,7 +190,7 @@ public class SettingsGUI : MonoBehaviour
         {
             if (GUI.RepeatButton(m_btnRects[i], string.Empty, m_emptyStyle))
             {
-                if (Event.current.type == EventType.Repaint)
+                if (Event.current.type == EventType.Used)
                 {
                     m_btnStates[i] = 1 - m_btnStates[i];
                     string key = "TipsState";

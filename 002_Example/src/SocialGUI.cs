@@ -164,15 +164,17 @@ public class SocialGUI : MonoBehaviour
 		// A negative index marks an argument made by the default constructor, and no download is
 		// started for it.
 		if (arg.index >= 0) {
+			HighscoreUser[] users = m_highscoreUsers;
 			WWW www = new WWW (arg.url);
 			yield return www;
 
 			// The list can be cleared by OnEnable or replaced by a later ScoresCallback while the
 			// picture downloads. The length check keeps a stale index from writing outside the
-			// current array.
-			if (www.texture != null && m_highscoreUsers != null && arg.index < m_highscoreUsers.Length) {
+			// current array, and the list check keeps it from another user's row.
+			if (www.texture != null && m_highscoreUsers != null && arg.index < m_highscoreUsers.Length && users == m_highscoreUsers) {
 				m_highscoreUsers [arg.index].Image = www.texture;
 			}
+			www.Dispose ();
 		}
 	}
 

@@ -387,6 +387,7 @@ public class StoreGUI : MonoBehaviour
 					//mouse cursor down event has been triggered
 					lastSwipeTime = 0.0f;
 					startPos = Input.mousePosition;
+					lastPos = startPos;
 					startTime = Time.time;
 					touchBegan = true;
 				}
@@ -794,8 +795,8 @@ public class StoreGUI : MonoBehaviour
 			
 			GUI.Label(textRect, m_powerTitles[i], m_powersTitleStyle);
 			
-			//The first two upgrade items act like persistent power ups
-			if(i < 2)
+			//The fixed-price items act like persistent power ups
+			if(i < m_powerPrices.Length)
 			{
 				textRect.width = m_powerOwnBg.width;
 				textRect.height = m_powerOwnBg.height;
@@ -809,7 +810,7 @@ public class StoreGUI : MonoBehaviour
 			}
 			
 			//The next upgrade items act like tiered upgrades
-			else if(i >= 2 && i < m_powerTitles.Length - 3)
+			else if(i < m_powerTitles.Length - 3)
 			{
 				int progrValue = PlayerPrefs.GetInt(m_powerPrefNames[i], 0);
 				

@@ -111,6 +111,7 @@ namespace Telrolin.External {
         public void HideBannerAd() {
             Debug.Log("Called: HideBannerAd");
             adController.HideBannerAd();
+            CancelInvoke("RetryBannerCall");
             bannerAdIsLoaded = false;
         }
 
@@ -187,7 +188,7 @@ namespace Telrolin.External {
 
         /// <summary>
         /// Each failure schedules another attempt 5 seconds later, so attempts repeat until a load
-        /// succeeds. Invoke finds the method by name, so renaming RetryBannerCall breaks the retry
+        /// succeeds or the banner is hidden. Invoke finds the method by name, so renaming RetryBannerCall breaks the retry
         /// without an error.
         /// </summary>
         public void BannerAdLoadedCallbackFail(string value) {

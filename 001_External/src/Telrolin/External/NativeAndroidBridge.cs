@@ -129,7 +129,8 @@ namespace Telrolin.External
 			AndroidJavaClass arrayClass = new AndroidJavaClass("java.lang.reflect.Array");
 			AndroidJavaObject arrayObject = arrayClass.CallStatic<AndroidJavaObject> ("newInstance", new AndroidJavaClass("java.lang.Byte"), data.Length);
 			for (int i=0; i<data.Length; ++i) {
-				arrayClass.CallStatic ("set", arrayObject, i, new AndroidJavaObject("java.lang.Byte", data[i]));
+				using (AndroidJavaObject javaByte = new AndroidJavaObject("java.lang.Byte", data[i]))
+					arrayClass.CallStatic ("set", arrayObject, i, javaByte);
 			}
 			
 			nativeClass.Call("SaveWallpaperToLibrary", arrayObject);
@@ -140,7 +141,8 @@ namespace Telrolin.External
 			AndroidJavaClass arrayClass = new AndroidJavaClass("java.lang.reflect.Array");
 			AndroidJavaObject arrayObject = arrayClass.CallStatic<AndroidJavaObject> ("newInstance", new AndroidJavaClass("java.lang.Byte"), data.Length);
 			for (int i=0; i<data.Length; ++i) {
-				arrayClass.CallStatic ("set", arrayObject, i, new AndroidJavaObject("java.lang.Byte", data[i]));
+				using (AndroidJavaObject javaByte = new AndroidJavaObject("java.lang.Byte", data[i]))
+					arrayClass.CallStatic ("set", arrayObject, i, javaByte);
 			}
 			
 			nativeClass.Call("SaveWallpaperToLibrary", arrayObject, name);
