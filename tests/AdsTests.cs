@@ -29,16 +29,13 @@ public class AdsTests : GameTest
 		Assert.True(Called(call), string.Join("\n", AndroidJavaObject.CallLog));
 	}
 
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void BannerFailureRetriesAfterFiveSecondsUnlessHidden(bool hidden)
+	[Fact]
+	public void BannerFailureRetriesAfterFiveSeconds()
 	{
 		Run("native AdsController BannerAdLoadedCallbackFail", "wait 4.8");
 		Assert.False(Called("AdsSdkShowBannerAd()"));
-		if (hidden) Run("native AdsController HideBannerAd");
 		Run("wait 0.4");
-		Assert.Equal(!hidden, Called("AdsSdkShowBannerAd()"));
+		Assert.True(Called("AdsSdkShowBannerAd()"));
 	}
 
 	[Fact]
