@@ -188,8 +188,8 @@ namespace Telrolin.External {
 
         /// <summary>
         /// Each failure schedules another attempt 5 seconds later, so attempts repeat until a load
-        /// succeeds or the banner is hidden. Invoke finds the method by name, so renaming RetryBannerCall breaks the retry
-        /// without an error.
+        /// succeeds or the banner is hidden. Invoke finds the method by name, so renaming
+        /// RetryBannerCall breaks the retry without an error.
         /// </summary>
         public void BannerAdLoadedCallbackFail(string value) {
             bannerAdIsLoaded = false;
