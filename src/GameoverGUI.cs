@@ -93,20 +93,20 @@ public class GameoverGUI : MonoBehaviour
 			// MiniJSON returns integers as long, which is why the score is unboxed as long further
 			// down.
 			Dictionary<string, object> dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-			object obj = 0;
+			object data = 0;
 
-			if (dict.TryGetValue("data", out obj)) 
+			if (dict.TryGetValue("data", out data)) 
 			{
-					List<object> dl = obj as List<object>;
+					List<object> dl = data as List<object>;
 					
 					if (dl.Count > 0)
 					{	
 							SocialGUI.HighscoreUser[] tempHSUsers = new SocialGUI.HighscoreUser[dl.Count];
 							
 							int i;
-							// f counts the kept entries so the final array can be sized exactly.
-							// For example, scores 120, 0 and 45 give f = 2.
-							int f = 0;
+							// keptCount counts the kept entries so the final array can be sized exactly.
+							// For example, scores 120, 0 and 45 give keptCount = 2.
+							int keptCount = 0;
 							for (i = 0; i < tempHSUsers.Length; i++)
 							{
 									Dictionary<string, object> dict_i = dl[i] as Dictionary<string, object>;
@@ -131,7 +131,7 @@ public class GameoverGUI : MonoBehaviour
 											tempHSUsers[i].Name = fn as string;
 											tempHSUsers[i].Score = (long)score;
 											tempHSUsers[i].Image = m_defaultUserImg;
-											f++;
+											keptCount++;
 									}
 									else
 									{
@@ -139,22 +139,22 @@ public class GameoverGUI : MonoBehaviour
 									}
 							}
 						
-							// Second pass packs the kept entries into a dense array. f2 is the
+							// Second pass packs the kept entries into a dense array. packedIndex is the
 							// index in that packed array, so each picture coroutine writes to the
 							// row it belongs to. It does not use the index from the raw response.
-							int f2 = 0;
-							m_highscoreUsers = new SocialGUI.HighscoreUser[f];
+							int packedIndex = 0;
+							m_highscoreUsers = new SocialGUI.HighscoreUser[keptCount];
 							for (i = 0; i < tempHSUsers.Length; i++)
 							{
 									if ( tempHSUsers[i] != null )
 									{
-											m_highscoreUsers[f2] = new SocialGUI.HighscoreUser(tempHSUsers[i].UserId, tempHSUsers[i].Name, tempHSUsers[i].Score, tempHSUsers[i].Image);
+											m_highscoreUsers[packedIndex] = new SocialGUI.HighscoreUser(tempHSUsers[i].UserId, tempHSUsers[i].Name, tempHSUsers[i].Score, tempHSUsers[i].Image);
 											string url = "http://graph.facebook.com/" + tempHSUsers[i].UserId + "/picture?type=small";
-											AssignImageArg arg = new AssignImageArg(url, f2);
+											AssignImageArg arg = new AssignImageArg(url, packedIndex);
 											// Started by name with one argument, which is the form
 											// StartCoroutine(string, object) accepts.
 											StartCoroutine("AssignImage", arg);
-											f2++;
+											packedIndex++;
 									}
 							}
 					}
@@ -557,9 +557,9 @@ public class GameoverGUI : MonoBehaviour
 			{
 					string missionKey = String.Format("CurrentMission{0}", i);
 					string missionName = PlayerPrefs.GetString(missionKey, string.Empty);
-					string mnUpper = PlayerPrefs.GetString(missionName + "_Action", string.Empty);
+					string missionAction = PlayerPrefs.GetString(missionName + "_Action", string.Empty);
 					
-					if ( mnUpper.ToLower() == "share" )
+					if ( missionAction.ToLower() == "share" )
 					{
 							PlayerPrefs.SetInt(missionName + "_Finished", 1);
 							GameObject.Find("StatsManager").SendMessage("UpdateMissionsIndex");
