@@ -59,7 +59,7 @@ public class SocialGUI : MonoBehaviour
 	public Rect m_usersScRect;
 	public Rect m_usersScViewRect;
 	private Vector2 m_usersPos;
-	private string scoresCallback = "Loading Scores";
+	private string scoresMessage = "Loading Scores";
 
 	// For FB initialization
 	void OnInitComplete ()
@@ -82,7 +82,7 @@ public class SocialGUI : MonoBehaviour
 		// handle the result
 		if (result.Error != null) {
 			Debug.LogError (result.Error);
-			scoresCallback = "No Scores found";
+			scoresMessage = "No Scores found";
 			return;
 		}
 
@@ -147,14 +147,14 @@ public class SocialGUI : MonoBehaviour
 					// Every entry had a non-positive score. The list is now empty, so OnGUI shows
 					// this message instead of rows.
 					if (len == 0) {
-						scoresCallback = "No Scores Found";
+						scoresMessage = "No Scores Found";
 					}
 				}
 			} else {
-				scoresCallback = "No Scores Found";
+				scoresMessage = "No Scores Found";
 			}
 		} else {
-			scoresCallback = "No Scores Found";
+			scoresMessage = "No Scores Found";
 		}
 
 	}
@@ -188,7 +188,7 @@ public class SocialGUI : MonoBehaviour
 			Debug.Log ("Score submeted");
 		}
 
-		scoresCallback = "Loading Scores";
+		scoresMessage = "Loading Scores";
 		// After the post, whether it worked or failed, the app's score list is fetched again so
 		// the panel shows fresh results.
 		FB.API (string.Format ("/{0}/scores", m_fbAppId), Facebook.Unity.HttpMethod.GET, ScoresCallback, null);
@@ -407,7 +407,7 @@ public class SocialGUI : MonoBehaviour
 				}
 				GUI.EndScrollView ();
 			} else {
-				GUI.Label (m_usersScRect, scoresCallback, m_rankStyle);
+				GUI.Label (m_usersScRect, scoresMessage, m_rankStyle);
 			}
 		} else if (!FB.IsLoggedIn) {
 			if (GUI.RepeatButton (m_fbJoinRect, string.Empty, m_emptyStyle)) {
