@@ -105,9 +105,9 @@ public class IngameHUD : MonoBehaviour {
 			if(Event.current.type == EventType.Used)
 			{
 				this.enabled = false;
-				PauseGUI parw = (PauseGUI)GameObject.Find("PauseGUI").GetComponent(typeof(PauseGUI));
-				parw.enabled = true;
-				parw.m_parentHud = this;
+				PauseGUI pauseGui = (PauseGUI)GameObject.Find("PauseGUI").GetComponent(typeof(PauseGUI));
+				pauseGui.enabled = true;
+				pauseGui.m_parentHud = this;
 				GameObject.Find("InputManager").SendMessage("PauseGame");
 			}
 			else
@@ -119,9 +119,9 @@ public class IngameHUD : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{		
 			this.enabled = false;
-			PauseGUI parw = (PauseGUI)GameObject.Find("PauseGUI").GetComponent(typeof(PauseGUI));
-			parw.enabled = true;
-			parw.m_parentHud = this;
+			PauseGUI pauseGui = (PauseGUI)GameObject.Find("PauseGUI").GetComponent(typeof(PauseGUI));
+			pauseGui.enabled = true;
+			pauseGui.m_parentHud = this;
 			GameObject.Find("InputManager").SendMessage("PauseGame");	
 		}
 		
@@ -313,7 +313,7 @@ public class IngameHUD : MonoBehaviour {
 		
 		GUI.DrawTexture(rc2,m_coinTxt);
 		
-		Matrix4x4 temp = GUI.matrix;
+		Matrix4x4 savedMatrix = GUI.matrix;
 		
 		if(m_showSkip)
 		{
@@ -379,7 +379,7 @@ public class IngameHUD : MonoBehaviour {
 				GUI.DrawTexture(m_watchHintRect,m_watchHint);
 			}
 			
-			GUI.matrix = temp;
+			GUI.matrix = savedMatrix;
 		}
 	}
 	
