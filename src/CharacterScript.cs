@@ -139,7 +139,7 @@ public class CharacterScript : MonoBehaviour
     public static bool s_isMagnetActive = false;
 	
 	private bool m_stoppedFromRevive = false;
-	private float m_timeSinceRewind;
+	private float m_rewindStartTime;
     public GUITexture m_dcBarTxt;
 	public Texture[] m_dcBarTextures;
 	public GUITexture m_dcComplTxt;
@@ -339,12 +339,12 @@ public class CharacterScript : MonoBehaviour
 		int boardIndex = PlayerPrefs.GetInt("SelectedBoard", 0);
 		
 		GameObject boardObject = m_playerObject.transform.FindChild("BoardMesh").gameObject;
-		SkinnedMeshRenderer rend2 = boardObject.GetComponent<SkinnedMeshRenderer>();
-		rend2.sharedMesh = m_boardMeshes[boardIndex].sharedMesh;
-		rend2.localBounds = m_boardMeshes[boardIndex].localBounds;
+		SkinnedMeshRenderer boardRend = boardObject.GetComponent<SkinnedMeshRenderer>();
+		boardRend.sharedMesh = m_boardMeshes[boardIndex].sharedMesh;
+		boardRend.localBounds = m_boardMeshes[boardIndex].localBounds;
 		
-		Texture skin2 = Resources.Load("Assets/3D Models/Boards/" + m_boardTextureStrs[boardIndex]) as Texture;
-		rend2.material.mainTexture = skin2;
+		Texture boardTexture = Resources.Load("Assets/3D Models/Boards/" + m_boardTextureStrs[boardIndex]) as Texture;
+		boardRend.material.mainTexture = boardTexture;
 		
 		float gravMult = 1.0f;
 		// Board 9 uses 1.7 times the gravity and the jump impulse is scaled to match, so jump
@@ -357,7 +357,7 @@ public class CharacterScript : MonoBehaviour
 		c_jumpHeight = 800.0f * gravMult;
 		
 		if(boardIndex == 11){
-			BoxCollider jointCol = rend2.rootBone.GetComponent<Collider>() as BoxCollider;
+			BoxCollider jointCol = boardRend.rootBone.GetComponent<Collider>() as BoxCollider;
 			jointCol.center = new Vector3(-0.5f, jointCol.center.y, 0.6f);
 			jointCol.size = new Vector3(4.7f, jointCol.size.y, 1.6f);
 		}
@@ -1384,18 +1384,18 @@ public class CharacterScript : MonoBehaviour
 
         // The move animation is mirrored relative to the swipe direction, as the turn animations
         // are.
-        string animName1 = direction == SwipeDirection.eSwipeLeft ? "MoveRight" : "MoveLeft";
+        string moveAnimName = direction == SwipeDirection.eSwipeLeft ? "MoveRight" : "MoveLeft";
         if(m_isAirMode){
-            animName1 = direction == SwipeDirection.eSwipeLeft ? "BonusRight" : "BonusLeft";
+            moveAnimName = direction == SwipeDirection.eSwipeLeft ? "BonusRight" : "BonusLeft";
         }
         if(m_playerObject.GetComponent<Animation>().IsPlaying("Idle") || m_playerObject.GetComponent<Animation>().IsPlaying("BonusIdle")){
             if(!m_isAirMode){
-                m_playerObject.GetComponent<Animation>()[animName1].speed = m_swipeAnimSpeed;
+                m_playerObject.GetComponent<Animation>()[moveAnimName].speed = m_swipeAnimSpeed;
             }
             m_plAnimTimes.Add(m_currAnimTime);
-            m_playerObject.GetComponent<Animation>()[animName1].speed = Mathf.Abs(m_playerObject.GetComponent<Animation>()[animName1].speed);
-        	m_playerObject.GetComponent<Animation>().Play(animName1);
-	        m_plAnimList.Add(animName1);
+            m_playerObject.GetComponent<Animation>()[moveAnimName].speed = Mathf.Abs(m_playerObject.GetComponent<Animation>()[moveAnimName].speed);
+        	m_playerObject.GetComponent<Animation>().Play(moveAnimName);
+	        m_plAnimList.Add(moveAnimName);
         }
         	
         // The road index times the lane width gives the target position, clamped to ±m_wallPos.
@@ -1813,7 +1813,7 @@ public class CharacterScript : MonoBehaviour
 			m_inpManager.m_pauseTimerTxt.SetActive(false);
 		}
 		
-		m_timeSinceRewind = Time.time;
+		m_rewindStartTime = Time.time;
 		
         m_waterCollidePosition = Vector3.zero;
 		m_stoppedFromRevive = false;
@@ -1870,7 +1870,7 @@ public class CharacterScript : MonoBehaviour
             return;
 		}
 		
-		float timeSinceRewind = Time.time - m_timeSinceRewind;
+		float timeSinceRewind = Time.time - m_rewindStartTime;
 
         if(!m_waterObject.GetComponent<Collider>().enabled || m_characterDied || timeSinceRewind <= c_minRewindTime){
             StartCoroutine("StopRewindAfterRevive");
