@@ -69,8 +69,8 @@ namespace Telrolin.External {
             Social.localUser.Authenticate(ProcessAuthentication);
         }
 
-        private void AGSClient_ServiceNotReadyEvent(string obj) {
-            Debug.Log(obj);
+        private void AGSClient_ServiceNotReadyEvent(string error) {
+            Debug.Log(error);
         }
 
         private void AGSClient_ServiceReadyEvent() {
@@ -171,7 +171,7 @@ namespace Telrolin.External {
             Social.ReportScore(currentScore, LeaderboardId, OnScoreSubmited);
         }
 
-        void OnScoreSubmited(bool obj) {
+        void OnScoreSubmited(bool success) {
         }
 
         public void SubmitAchievement(string id) {
@@ -179,7 +179,7 @@ namespace Telrolin.External {
             Social.ReportProgress(id, 100.0f, OnAchievementSubmited);
         }
 
-        void OnAchievementSubmited(bool obj) {
+        void OnAchievementSubmited(bool success) {
 
         }
     }
