@@ -219,9 +219,9 @@ namespace Telrolin.External
 			nativeClass.Call("InAppConsumed", id);
 		}
 		
-		 public void ShowAllert(string information, string restoreInappsFailed, string oK)
+		 public void ShowAllert(string title, string content, string buttonOk)
 		 {
-			nativeClass.Call("ShowAllert", information, restoreInappsFailed, oK);
+			nativeClass.Call("ShowAllert", title, content, buttonOk);
 		}
 		
 		public void OpenDialog(string name, string message, string content, string yes, string no)
