@@ -86,9 +86,7 @@ namespace Telrolin.External
 		
 		public static string[] GetLeaderboardValues()
 		{
-			string[] ss = null;
-			ss = NativeAndroidBridge.Instance.GetLeaderboardValues();
-			return ss;
+			return NativeAndroidBridge.Instance.GetLeaderboardValues();
 		}
 		
 		public static void OpenDialog(string name, string message, string content, string yes, string no){
