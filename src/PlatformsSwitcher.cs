@@ -25,7 +25,7 @@ public class PlatformsSwitcher : MonoBehaviour
 			
 			if( Application.loadedLevel == (int)GameConstants.eLEVELS_NUMBER.INGAME_LEVEL )
 			{
-				Camera.main.far = 200.0f;
+				Camera.main.farClipPlane = 200.0f;
 			}
 		}
 		else

@@ -204,7 +204,7 @@ namespace UnityEngine
 		public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float far { get; set; } = 1000;
+		public float farClipPlane { get; set; } = 1000;
 		public void Render() { }
 		public float aspect => (float)Screen.width / Screen.height;
 
