@@ -485,7 +485,7 @@ public class StoreGUI : MonoBehaviour
 					this.enabled = false;
 					
 				}
-				else if(SceneManager.GetActiveScene().buildIndex == 0)
+				else if(SceneManager.GetActiveScene().buildIndex == (int)GameConstants.eLEVELS_NUMBER.MAIN_MENU)
 				{
 					MenuInputScript script = GameObject.Find("MenuObjects").GetComponent<MenuInputScript>();
 					script.EnableInput();
@@ -528,7 +528,7 @@ public class StoreGUI : MonoBehaviour
 				this.enabled = false;
 				
 			}
-			else if(SceneManager.GetActiveScene().buildIndex == 0)
+			else if(SceneManager.GetActiveScene().buildIndex == (int)GameConstants.eLEVELS_NUMBER.MAIN_MENU)
 			{
 				MenuInputScript script = GameObject.Find("MenuObjects").GetComponent<MenuInputScript>();
 				script.EnableInput();
