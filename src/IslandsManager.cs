@@ -136,7 +136,7 @@ public class IslandsManager : MonoBehaviour
 		// The mover is expected to be the grandparent of this object and to carry a FollowCurve
 		// component.
 		m_movementParent = base.transform.parent.parent.gameObject;
-		FollowCurve component = m_movementParent.GetComponent<FollowCurve>();
+		FollowCurve followCurve = m_movementParent.GetComponent<FollowCurve>();
 		s_allowCreateWind = true;
 		m_lvl1Indices = new List<int>();
 		m_lvl2Indices = new List<int>();
@@ -169,14 +169,14 @@ public class IslandsManager : MonoBehaviour
 		if (tipsState == 1)
 		{
 			GameManager.s_TutorialPlaying = true;
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_tutorialObs[0], new Vector3(0f, 0f, 250f), Quaternion.identity);
-			gameObject.transform.parent = m_parentObj.transform;
-			gameObject.name = "Obstacle1";
-			Transform transform = gameObject.transform.FindChild("NextPosition");
-			m_nextPos = transform.position;
-			m_nextRot = transform.rotation;
+			GameObject firstTutorialSegment = (GameObject)UnityEngine.Object.Instantiate(m_tutorialObs[0], new Vector3(0f, 0f, 250f), Quaternion.identity);
+			firstTutorialSegment.transform.parent = m_parentObj.transform;
+			firstTutorialSegment.name = "Obstacle1";
+			Transform tutorialNextPosition = firstTutorialSegment.transform.FindChild("NextPosition");
+			m_nextPos = tutorialNextPosition.position;
+			m_nextRot = tutorialNextPosition.rotation;
 			m_seaSides[0].transform.localPosition = new Vector3(0f, 0f, 250f);
-			InstantiatePrefabs(gameObject);
+			InstantiatePrefabs(firstTutorialSegment);
 			// Unlike the level path, this copy gets no local position after being parented. It
 			// keeps the world position m_nextPos.
 			m_lastCreated = (GameObject)UnityEngine.Object.Instantiate(m_tutorialObs[1], m_nextPos, Quaternion.identity);
@@ -185,11 +185,11 @@ public class IslandsManager : MonoBehaviour
 			m_seaSides[1].transform.localPosition = m_nextPos;
 			m_lastCreated.name = "Obstacle2";
 			InstantiatePrefabs(m_lastCreated);
-			component.m_currentBezier = gameObject.transform.FindChild("RoadCurve").GetComponent<BezierCurveManager>();
-			component.enabled = true;
-			transform = m_lastCreated.transform.FindChild("NextPosition");
-			m_nextPos = transform.position;
-			m_nextRot = transform.rotation;
+			followCurve.m_currentBezier = firstTutorialSegment.transform.FindChild("RoadCurve").GetComponent<BezierCurveManager>();
+			followCurve.enabled = true;
+			tutorialNextPosition = m_lastCreated.transform.FindChild("NextPosition");
+			m_nextPos = tutorialNextPosition.position;
+			m_nextRot = tutorialNextPosition.rotation;
 			m_randomsArray.Add(2);
 			m_randomsGoArr.Add(m_tutorialObs);
 			m_randomsArray.Add(3);
@@ -207,39 +207,39 @@ public class IslandsManager : MonoBehaviour
 			m_level1Count = 2;
 		}
 		int index = UnityEngine.Random.Range(0, m_lvl1Indices.Count);
-		GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(m_level1Obs[m_lvl1Indices[index]], new Vector3(0f, 0f, 250f), Quaternion.identity);
+		GameObject firstSegment = (GameObject)UnityEngine.Object.Instantiate(m_level1Obs[m_lvl1Indices[index]], new Vector3(0f, 0f, 250f), Quaternion.identity);
 		m_lvl1Indices.RemoveAt(index);
-		gameObject2.transform.parent = m_parentObj.transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0f, 250f);
-		gameObject2.transform.localRotation = Quaternion.identity;
+		firstSegment.transform.parent = m_parentObj.transform;
+		firstSegment.transform.localPosition = new Vector3(0f, 0f, 250f);
+		firstSegment.transform.localRotation = Quaternion.identity;
 		m_seaSides[0].transform.localPosition = new Vector3(0f, 0f, 250f);
-		gameObject2.name = "Obstacle1";
-		Transform transform2 = gameObject2.transform.FindChild("NextPosition");
-		m_nextPos = transform2.position;
-		m_nextRot = transform2.rotation;
-		InstantiateCoins(gameObject2);
-		InstantiatePrefabs(gameObject2);
+		firstSegment.name = "Obstacle1";
+		Transform nextPosition = firstSegment.transform.FindChild("NextPosition");
+		m_nextPos = nextPosition.position;
+		m_nextRot = nextPosition.rotation;
+		InstantiateCoins(firstSegment);
+		InstantiatePrefabs(firstSegment);
 		// Three distinct level-2 indices are queued up front. m_level2Obs must therefore hold at
 		// least three segments, or Random.Range yields 0 on an empty list and indexing throws.
-		int index2 = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
-		m_randomsArray.Add(m_lvl2Indices[index2]);
-		m_lvl2Indices.RemoveAt(index2);
+		int level2Index = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
+		m_randomsArray.Add(m_lvl2Indices[level2Index]);
+		m_lvl2Indices.RemoveAt(level2Index);
 		m_randomsGoArr.Add(m_level2Obs);
 		if (m_level2Obs[m_randomsArray[0]].name.Contains("_90"))
 		{
 			s_allowCreateWind = false;
 		}
-		index2 = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
-		m_randomsArray.Add(m_lvl2Indices[index2]);
-		m_lvl2Indices.RemoveAt(index2);
+		level2Index = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
+		m_randomsArray.Add(m_lvl2Indices[level2Index]);
+		m_lvl2Indices.RemoveAt(level2Index);
 		m_randomsGoArr.Add(m_level2Obs);
 		if (m_level2Obs[m_randomsArray[1]].name.Contains("_90"))
 		{
 			s_allowCreateWind = false;
 		}
-		index2 = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
-		m_randomsArray.Add(m_lvl2Indices[index2]);
-		m_lvl2Indices.RemoveAt(index2);
+		level2Index = UnityEngine.Random.Range(0, m_lvl2Indices.Count);
+		m_randomsArray.Add(m_lvl2Indices[level2Index]);
+		m_lvl2Indices.RemoveAt(level2Index);
 		m_randomsGoArr.Add(m_level2Obs);
 		if (m_level2Obs[m_randomsArray[2]].name.Contains("_90"))
 		{
@@ -247,9 +247,9 @@ public class IslandsManager : MonoBehaviour
 		}
 		// The second level-1 segment is taken from what is left of the pool, so it always differs
 		// from the first.
-		int index3 = UnityEngine.Random.Range(0, m_lvl1Indices.Count);
-		m_lastCreated = (GameObject)UnityEngine.Object.Instantiate(m_level1Obs[m_lvl1Indices[index3]], m_nextPos, Quaternion.identity);
-		m_lvl1Indices.RemoveAt(index3);
+		int secondIndex = UnityEngine.Random.Range(0, m_lvl1Indices.Count);
+		m_lastCreated = (GameObject)UnityEngine.Object.Instantiate(m_level1Obs[m_lvl1Indices[secondIndex]], m_nextPos, Quaternion.identity);
+		m_lvl1Indices.RemoveAt(secondIndex);
 		m_lastCreated.transform.parent = m_parentObj.transform;
 		m_lastCreated.transform.localPosition = m_nextPos;
 		m_lastCreated.transform.localRotation = m_nextRot;
@@ -259,11 +259,11 @@ public class IslandsManager : MonoBehaviour
 		InstantiatePrefabs(m_lastCreated);
 		// The mover starts on the first segment's road curve and is enabled only after both
 		// segments exist.
-		component.m_currentBezier = gameObject2.transform.FindChild("RoadCurve").GetComponent<BezierCurveManager>();
-		component.enabled = true;
-		transform2 = m_lastCreated.transform.FindChild("NextPosition");
-		m_nextPos = transform2.position;
-		m_nextRot = transform2.rotation;
+		followCurve.m_currentBezier = firstSegment.transform.FindChild("RoadCurve").GetComponent<BezierCurveManager>();
+		followCurve.enabled = true;
+		nextPosition = m_lastCreated.transform.FindChild("NextPosition");
+		m_nextPos = nextPosition.position;
+		m_nextRot = nextPosition.rotation;
 		// These counters record what Awake has already built and queued, so CreateIsland continues
 		// from there.
 		m_level1Created = 2;
@@ -273,33 +273,33 @@ public class IslandsManager : MonoBehaviour
 
 	private void InstantiateCoins(GameObject obstacle)
 	{
-		Transform transform = obstacle.transform.FindChild("BonucesParent");
-		if (transform == null)
+		Transform bonusesParent = obstacle.transform.FindChild("BonucesParent");
+		if (bonusesParent == null)
 		{
 			return;
 		}
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < bonusesParent.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = bonusesParent.GetChild(i);
 			if (child.childCount > 0)
 			{
 				for (int j = 0; j < child.childCount; j++)
 				{
-					Transform child2 = child.GetChild(j);
-					GameObject gameObject = UnityEngine.Object.Instantiate(m_coinPrefab);
-					gameObject.transform.parent = child2;
-					gameObject.transform.localPosition = m_coinPrefab.transform.localPosition;
-					gameObject.transform.localRotation = m_coinPrefab.transform.localRotation;
-					gameObject.transform.localScale = m_coinPrefab.transform.localScale;
+					Transform subChild = child.GetChild(j);
+					GameObject subCoinInst = UnityEngine.Object.Instantiate(m_coinPrefab);
+					subCoinInst.transform.parent = subChild;
+					subCoinInst.transform.localPosition = m_coinPrefab.transform.localPosition;
+					subCoinInst.transform.localRotation = m_coinPrefab.transform.localRotation;
+					subCoinInst.transform.localScale = m_coinPrefab.transform.localScale;
 				}
 			}
 			else
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(m_coinPrefab);
-				gameObject2.transform.parent = child;
-				gameObject2.transform.localPosition = m_coinPrefab.transform.localPosition;
-				gameObject2.transform.localRotation = m_coinPrefab.transform.localRotation;
-				gameObject2.transform.localScale = m_coinPrefab.transform.localScale;
+				GameObject coinInst = UnityEngine.Object.Instantiate(m_coinPrefab);
+				coinInst.transform.parent = child;
+				coinInst.transform.localPosition = m_coinPrefab.transform.localPosition;
+				coinInst.transform.localRotation = m_coinPrefab.transform.localRotation;
+				coinInst.transform.localScale = m_coinPrefab.transform.localScale;
 			}
 		}
 	}
@@ -311,100 +311,100 @@ public class IslandsManager : MonoBehaviour
 	/// </summary>
 	private void InstantiatePrefabs(GameObject obstacle)
 	{
-		Transform transform = obstacle.transform.FindChild("Obstacles");
-		if (transform == null)
+		Transform obsPar = obstacle.transform.FindChild("Obstacles");
+		if (obsPar == null)
 		{
 			return;
 		}
-		GameObject gameObject = new GameObject("Obstacles");
-		gameObject.transform.parent = obstacle.transform;
-		gameObject.transform.localPosition = transform.localPosition;
-		gameObject.transform.localRotation = transform.localRotation;
-		gameObject.transform.localScale = transform.localScale;
+		GameObject newObsPar = new GameObject("Obstacles");
+		newObsPar.transform.parent = obstacle.transform;
+		newObsPar.transform.localPosition = obsPar.localPosition;
+		newObsPar.transform.localRotation = obsPar.localRotation;
+		newObsPar.transform.localScale = obsPar.localScale;
 		// The template group is detached before iterating, so the new group placed under the
 		// obstacle is never confused with it by name.
-		transform.parent = null;
-		for (int i = 0; i < transform.childCount; i++)
+		obsPar.parent = null;
+		for (int i = 0; i < obsPar.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = obsPar.GetChild(i);
 			if (child.childCount > 0)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(child.gameObject);
-				gameObject2.transform.parent = gameObject.transform;
-				gameObject2.transform.localPosition = child.transform.localPosition;
-				gameObject2.transform.localRotation = child.transform.localRotation;
-				gameObject2.transform.localScale = child.transform.localScale;
+				GameObject parObj = UnityEngine.Object.Instantiate(child.gameObject);
+				parObj.transform.parent = newObsPar.transform;
+				parObj.transform.localPosition = child.transform.localPosition;
+				parObj.transform.localRotation = child.transform.localRotation;
+				parObj.transform.localScale = child.transform.localScale;
 				// The cloned holder comes with copies of its children. These are destroyed so that
 				// only the rebuilt children below remain. Destroy is deferred, so the indices stay
 				// valid during the loop.
 				for (int j = 0; j < child.childCount; j++)
 				{
-					UnityEngine.Object.Destroy(gameObject2.transform.GetChild(j).gameObject);
+					UnityEngine.Object.Destroy(parObj.transform.GetChild(j).gameObject);
 				}
 				for (int k = 0; k < child.childCount; k++)
 				{
-					Transform child2 = child.GetChild(k);
-					if (!m_prefabsDict.ContainsKey(child2.name))
+					Transform subChild = child.GetChild(k);
+					if (!m_prefabsDict.ContainsKey(subChild.name))
 					{
-						GameObject gameObject3 = UnityEngine.Object.Instantiate(child2.gameObject);
-						gameObject3.transform.parent = gameObject2.transform;
-						gameObject3.transform.localPosition = child2.localPosition;
-						gameObject3.transform.localRotation = child2.localRotation;
-						gameObject3.transform.localScale = child2.localScale;
+						GameObject noPrefSubObj = UnityEngine.Object.Instantiate(subChild.gameObject);
+						noPrefSubObj.transform.parent = parObj.transform;
+						noPrefSubObj.transform.localPosition = subChild.localPosition;
+						noPrefSubObj.transform.localRotation = subChild.localRotation;
+						noPrefSubObj.transform.localScale = subChild.localScale;
 						continue;
 					}
-					GameObject gameObject4 = UnityEngine.Object.Instantiate(m_prefabsDict[child2.name]);
-					gameObject4.transform.parent = gameObject2.transform;
-					gameObject4.transform.localPosition = child2.localPosition;
-					gameObject4.transform.localRotation = child2.localRotation;
-					gameObject4.transform.localScale = child2.localScale;
+					GameObject subPrefInst = UnityEngine.Object.Instantiate(m_prefabsDict[subChild.name]);
+					subPrefInst.transform.parent = parObj.transform;
+					subPrefInst.transform.localPosition = subChild.localPosition;
+					subPrefInst.transform.localRotation = subChild.localRotation;
+					subPrefInst.transform.localScale = subChild.localScale;
 					// In the frozen world Prefab18 is turned half a turn about its local y axis.
-					if (m_isFrozenWorld && child2.name.Equals("Prefab18"))
+					if (m_isFrozenWorld && subChild.name.Equals("Prefab18"))
 					{
-						Quaternion localRotation = gameObject4.transform.localRotation;
+						Quaternion localRotation = subPrefInst.transform.localRotation;
 						Vector3 eulerAngles = localRotation.eulerAngles;
 						eulerAngles.y += 180f;
 						localRotation.eulerAngles = eulerAngles;
-						gameObject4.transform.localRotation = localRotation;
+						subPrefInst.transform.localRotation = localRotation;
 					}
 					// Indexing by the child's name is safe here because m_materialsDict has the
 					// same keys as m_prefabsDict.
-					if (m_materialsDict[child2.name] != null)
+					if (m_materialsDict[subChild.name] != null)
 					{
-						gameObject4.GetComponent<Renderer>().sharedMaterial = m_materialsDict[child2.name];
+						subPrefInst.GetComponent<Renderer>().sharedMaterial = m_materialsDict[subChild.name];
 					}
 				}
 			}
 			else if (!m_prefabsDict.ContainsKey(child.name))
 			{
-				GameObject gameObject5 = UnityEngine.Object.Instantiate(child.gameObject);
-				gameObject5.transform.parent = gameObject.transform;
-				gameObject5.transform.localPosition = child.localPosition;
-				gameObject5.transform.localRotation = child.localRotation;
-				gameObject5.transform.localScale = child.localScale;
+				GameObject noPrefObj = UnityEngine.Object.Instantiate(child.gameObject);
+				noPrefObj.transform.parent = newObsPar.transform;
+				noPrefObj.transform.localPosition = child.localPosition;
+				noPrefObj.transform.localRotation = child.localRotation;
+				noPrefObj.transform.localScale = child.localScale;
 			}
 			else
 			{
-				GameObject gameObject6 = UnityEngine.Object.Instantiate(m_prefabsDict[child.name]);
-				gameObject6.transform.parent = gameObject.transform;
-				gameObject6.transform.localPosition = child.localPosition;
-				gameObject6.transform.localRotation = child.localRotation;
-				gameObject6.transform.localScale = child.localScale;
+				GameObject prefInst = UnityEngine.Object.Instantiate(m_prefabsDict[child.name]);
+				prefInst.transform.parent = newObsPar.transform;
+				prefInst.transform.localPosition = child.localPosition;
+				prefInst.transform.localRotation = child.localRotation;
+				prefInst.transform.localScale = child.localScale;
 				if (m_isFrozenWorld && child.name == "Prefab18")
 				{
-					Quaternion localRotation2 = gameObject6.transform.localRotation;
-					Vector3 eulerAngles2 = localRotation2.eulerAngles;
-					eulerAngles2.y += 180f;
-					localRotation2.eulerAngles = eulerAngles2;
-					gameObject6.transform.localRotation = localRotation2;
+					Quaternion localRotation = prefInst.transform.localRotation;
+					Vector3 eulerAngles = localRotation.eulerAngles;
+					eulerAngles.y += 180f;
+					localRotation.eulerAngles = eulerAngles;
+					prefInst.transform.localRotation = localRotation;
 				}
 				if (m_materialsDict[child.name] != null)
 				{
-					gameObject6.GetComponent<Renderer>().sharedMaterial = m_materialsDict[child.name];
+					prefInst.GetComponent<Renderer>().sharedMaterial = m_materialsDict[child.name];
 				}
 			}
 		}
-		UnityEngine.Object.Destroy(transform.gameObject);
+		UnityEngine.Object.Destroy(obsPar.gameObject);
 	}
 
 	/// <summary>
@@ -732,18 +732,18 @@ public class IslandsManager : MonoBehaviour
 					{
 						continue;
 					}
-					GameObject gameObject = UnityEngine.Object.Instantiate(ch, Vector3.zero, Quaternion.identity) as GameObject;
-					gameObject.transform.parent = m_lastCreated.transform;
-					gameObject.transform.localPosition = ch.transform.localPosition;
-					gameObject.transform.localRotation = ch.transform.localRotation;
-					gameObject.transform.localScale = ch.transform.localScale;
-					gameObject.transform.name = ch.name;
+					GameObject childCopy = UnityEngine.Object.Instantiate(ch, Vector3.zero, Quaternion.identity) as GameObject;
+					childCopy.transform.parent = m_lastCreated.transform;
+					childCopy.transform.localPosition = ch.transform.localPosition;
+					childCopy.transform.localRotation = ch.transform.localRotation;
+					childCopy.transform.localScale = ch.transform.localScale;
+					childCopy.transform.name = ch.name;
 				}
 				m_lastCreated.SetActive(true);
 				// Whichever sea side is further back in z is moved to the new segment's start.
 				// The two sides leapfrog each other along the course.
-				int num2 = ((m_seaSides[0].transform.localPosition.z < m_seaSides[1].transform.localPosition.z) ? 0 : 1);
-				m_seaSides[num2].transform.localPosition = m_nextPos;
+				int rearSideIndex = ((m_seaSides[0].transform.localPosition.z < m_seaSides[1].transform.localPosition.z) ? 0 : 1);
+				m_seaSides[rearSideIndex].transform.localPosition = m_nextPos;
 				// Coins and obstacles are filled in over later frames by these coroutines.
 				// m_lastCreated may change before they finish, so each coroutine works on the
 				// object passed to it.
@@ -751,9 +751,9 @@ public class IslandsManager : MonoBehaviour
 				StartCoroutine("InstantiatePrefabsCoroutine", m_lastCreated);
 				// NextPosition is read right away from the copied children, because the
 				// coroutines do not create it.
-				Transform transform = m_lastCreated.transform.FindChild("NextPosition");
-				m_nextPos = transform.position;
-				m_nextRot = transform.rotation;
+				Transform nextPosition = m_lastCreated.transform.FindChild("NextPosition");
+				m_nextPos = nextPosition.position;
+				m_nextRot = nextPosition.rotation;
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
@@ -775,14 +775,14 @@ public class IslandsManager : MonoBehaviour
 	/// </summary>
 	private int ActiveChildCount()
 	{
-		int num = 0;
+		int activeCount = 0;
 		for (int i = 0; i < m_parentObj.transform.childCount; i++)
 		{
 			if (m_parentObj.transform.GetChild(i).gameObject.activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
-		return num;
+		return activeCount;
 	}
 }
