@@ -299,7 +299,7 @@ public class FollowCurve : MonoBehaviour
 			// calculate destinatino point of swipe
 			m_dstCurvePoint = CharacterScript.s_turnCurvePosition + m_currentBezier.transform.position;
 			m_startedSwipe = true;
-			m_dstRotAngle = (float)CharacterScript.s_currMoveDir * 90f;
+			m_dstRotAngle = CharacterScript.s_currMoveDir * 90f;
 			
 			// Lerp rate for the swipe target; closer targets give larger rates, e.g. a distance of
 			// 25 gives 2.
