@@ -16,9 +16,9 @@ public class AppearObject : MonoBehaviour
 		m_selfIllumShader = Shader.Find (Storage.IlluminShader);
 		// The original colour is saved before the shader swap so it can be restored exactly once
 		// the fade ends.
-		m_oldColor = (Color)GetComponent<Renderer>().material.GetColor("_Color");
+		m_oldColor = GetComponent<Renderer>().material.GetColor("_Color");
 		GetComponent<Renderer>().material.shader = m_transShader;
-		Color col = (Color)GetComponent<Renderer>().material.GetColor("_Color");
+		Color col = GetComponent<Renderer>().material.GetColor("_Color");
 		// Starts fully transparent at mid grey; only alpha is raised afterwards, so the object
 		// shows grey until the fade completes.
 		col = new Color (0.5f, 0.5f, 0.5f, 0);
@@ -29,7 +29,7 @@ public class AppearObject : MonoBehaviour
 	void FixedUpdate ()
 	{	//Плавно проявляем объект
 		if (!m_finishedAppear) {
-			Color col = (Color)GetComponent<Renderer>().material.GetColor("_Color");
+			Color col = GetComponent<Renderer>().material.GetColor("_Color");
 			// Alpha rises 0.8 per second, so a full fade takes 1.25 seconds, tied to the fixed
 			// timestep rather than frame rate.
 			col.a += Time.fixedDeltaTime * 0.8f;

@@ -19,6 +19,6 @@ public class DeviceManager : MonoBehaviour
 	/// </summary>
 	public static float guiScale()
 	{
-		return (float)Screen.height / 640f;
+		return Screen.height / 640f;
 	}
 }
