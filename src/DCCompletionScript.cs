@@ -26,13 +26,13 @@ public class DCCompletionScript : MonoBehaviour
 		pixelInset.height *= DeviceManager.guiScale();
 		base.GetComponent<GUITexture>().pixelInset = pixelInset;
 		// The first child is the reward icon, scaled along with the frame.
-		GUITexture component = base.transform.GetChild(0).GetComponent<GUITexture>();
-		pixelInset = component.pixelInset;
+		GUITexture rewardIcon = base.transform.GetChild(0).GetComponent<GUITexture>();
+		pixelInset = rewardIcon.pixelInset;
 		pixelInset.x *= DeviceManager.guiScale();
 		pixelInset.y *= DeviceManager.guiScale();
 		pixelInset.width *= DeviceManager.guiScale();
 		pixelInset.height *= DeviceManager.guiScale();
-		component.pixelInset = pixelInset;
+		rewardIcon.pixelInset = pixelInset;
 	}
 
 	private void OnEnable()
@@ -41,24 +41,24 @@ public class DCCompletionScript : MonoBehaviour
 		base.CancelInvoke("Deactivate");
 		Rect pixelInset = base.GetComponent<GUITexture>().pixelInset;
 		// Insets are centred on the anchor by placing x and y at minus half the size.
-		pixelInset.x = -DeviceManager.guiScale() * (float)this.m_startSize / 2f;
-		pixelInset.y = -DeviceManager.guiScale() * (float)this.m_startSize / 2f;
-		pixelInset.width = DeviceManager.guiScale() * (float)this.m_startSize;
-		pixelInset.height = DeviceManager.guiScale() * (float)this.m_startSize;
+		pixelInset.x = -DeviceManager.guiScale() * this.m_startSize / 2f;
+		pixelInset.y = -DeviceManager.guiScale() * this.m_startSize / 2f;
+		pixelInset.width = DeviceManager.guiScale() * this.m_startSize;
+		pixelInset.height = DeviceManager.guiScale() * this.m_startSize;
 		base.GetComponent<GUITexture>().pixelInset = pixelInset;
 		pixelInset = base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset;
-		pixelInset.x = -DeviceManager.guiScale() * (float)this.m_childStartSize / 2f;
-		pixelInset.y = -DeviceManager.guiScale() * (float)this.m_childStartSize / 2f;
-		pixelInset.width = DeviceManager.guiScale() * (float)this.m_childStartSize;
-		pixelInset.height = DeviceManager.guiScale() * (float)this.m_childStartSize;
+		pixelInset.x = -DeviceManager.guiScale() * this.m_childStartSize / 2f;
+		pixelInset.y = -DeviceManager.guiScale() * this.m_childStartSize / 2f;
+		pixelInset.width = DeviceManager.guiScale() * this.m_childStartSize;
+		pixelInset.height = DeviceManager.guiScale() * this.m_childStartSize;
 		base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset = pixelInset;
 		// The reward index follows the texture array's order; indexes above 11 show a texture and
 		// grant nothing.
-		int num = UnityEngine.Random.Range(0, this.m_dcComplTextures.Length);
-		base.transform.GetChild(0).GetComponent<GUITexture>().texture = this.m_dcComplTextures[num];
+		int rewardIndex = UnityEngine.Random.Range(0, this.m_dcComplTextures.Length);
+		base.transform.GetChild(0).GetComponent<GUITexture>().texture = this.m_dcComplTextures[rewardIndex];
 		// The reward is granted right here on every enable, so each activation adds to the saved
 		// counts.
-		switch (num)
+		switch (rewardIndex)
 		{
 		case 0:
 			PlayerPrefs.SetInt("HeadstartCount", PlayerPrefs.GetInt("HeadstartCount", 0) + 1);
@@ -113,24 +113,24 @@ public class DCCompletionScript : MonoBehaviour
 	{
 		Rect pixelInset = base.GetComponent<GUITexture>().pixelInset;
 		// Grows by 20% per 0.02 s tick; the inset is already scaled to the screen.
-		int num = (int)(pixelInset.width * 1.2f);
-		pixelInset.x = -(float)num / 2f;
-		pixelInset.y = -(float)num / 2f;
-		pixelInset.width = (float)num;
-		pixelInset.height = (float)num;
+		int newSize = (int)(pixelInset.width * 1.2f);
+		pixelInset.x = -(float)newSize / 2f;
+		pixelInset.y = -(float)newSize / 2f;
+		pixelInset.width = newSize;
+		pixelInset.height = newSize;
 		base.GetComponent<GUITexture>().pixelInset = pixelInset;
 		// Stops once the frame reaches m_dstSize scaled to the screen; the icon grows only while
 		// the frame does.
-		if (pixelInset.width >= (float)((int)((float)this.m_dstSize * DeviceManager.guiScale())))
+		if (pixelInset.width >= (int)(this.m_dstSize * DeviceManager.guiScale()))
 		{
 			base.CancelInvoke("GrowCompletion");
 		}
 		pixelInset = base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset;
-		num = (int)(pixelInset.width * 1.2f);
-		pixelInset.x = -(float)num / 2f;
-		pixelInset.y = -(float)num / 2f;
-		pixelInset.width = (float)num;
-		pixelInset.height = (float)num;
+		newSize = (int)(pixelInset.width * 1.2f);
+		pixelInset.x = -(float)newSize / 2f;
+		pixelInset.y = -(float)newSize / 2f;
+		pixelInset.width = newSize;
+		pixelInset.height = newSize;
 		base.transform.GetChild(0).GetComponent<GUITexture>().pixelInset = pixelInset;
 	}
 }
