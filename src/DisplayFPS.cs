@@ -33,14 +33,13 @@ public class DisplayFPS : MonoBehaviour
 		this.m_frames++;
 		if ((double)this.m_timeleft <= 0.0)
 		{
-			float num = this.m_accum / (float)this.m_frames;
-			string text = string.Format("{0:F2} FPS", num);
-			base.GetComponent<GUIText>().text = text;
-			if (num < 10f)
+			float fps = this.m_accum / this.m_frames;
+			base.GetComponent<GUIText>().text = string.Format("{0:F2} FPS", fps);
+			if (fps < 10f)
 			{
 				base.GetComponent<GUIText>().material.color = Color.red;
 			}
-			else if (num < 30f)
+			else if (fps < 30f)
 			{
 				base.GetComponent<GUIText>().material.color = Color.yellow;
 			}
