@@ -91,35 +91,35 @@ public class FollowCharacter : MonoBehaviour
 		if (!this.m_useLerp)
 		{
 			// Sideways offset scales the runner's x against 5.6; at x 5.6 it moves 0.92 units.
-			float num4 = this.m_charScript.transform.localPosition.x / 5.6f * this.m_cameraMoveScaleFirstPerson;
-			Vector3 localPosition = new Vector3(this.m_localTrans.x - num4, this.m_localTrans.y, this.m_localTrans.z);
+			float sideOffset = this.m_charScript.transform.localPosition.x / 5.6f * this.m_cameraMoveScaleFirstPerson;
+			Vector3 localPosition = new Vector3(this.m_localTrans.x - sideOffset, this.m_localTrans.y, this.m_localTrans.z);
 			base.transform.position = this.m_charTrans.position + base.transform.rotation * localPosition;
 		}
 		else
 		{
-			Vector3 localPosition2 = this.m_charTrans.parent.localPosition;
-			Vector3 localPosition3 = base.transform.localPosition;
-			localPosition3.x = localPosition2.x * this.m_cameraMoveScale;
-			float num5 = this.m_charTrans.position.y;
+			Vector3 targetParentPos = this.m_charTrans.parent.localPosition;
+			Vector3 cameraPos = base.transform.localPosition;
+			cameraPos.x = targetParentPos.x * this.m_cameraMoveScale;
+			float targetHeight = this.m_charTrans.position.y;
 			// Height is capped at 21, or 52.5 with board 9 outside air mode.
-			if (num5 > 21f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f))
+			if (targetHeight > 21f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f))
 			{
-				num5 = 21f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f);
+				targetHeight = 21f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f);
 			}
 			if (!this.m_charScript.m_needsCameraFollow)
 			{
-				float num6 = 5f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f);
-				localPosition3.y = Mathf.Lerp(localPosition3.y, Mathf.Clamp(num5, 0f, this.m_camStartHeight + this.m_heightLimit), Time.deltaTime * num6);
+				float heightLerpSpeed = 5f * ((!this.m_charScript.m_isAirMode) ? this.m_multCoeff : 1f);
+				cameraPos.y = Mathf.Lerp(cameraPos.y, Mathf.Clamp(targetHeight, 0f, this.m_camStartHeight + this.m_heightLimit), Time.deltaTime * heightLerpSpeed);
 			}
 			else
 			{
-				localPosition3.y = num5;
+				cameraPos.y = targetHeight;
 			}
-			base.transform.localPosition = localPosition3;
+			base.transform.localPosition = cameraPos;
 			Quaternion localRotation = base.transform.localRotation;
-			localRotation.eulerAngles = new Vector3(localRotation.eulerAngles.x, (float)(-(float)this.m_charScript.m_currRoad) * this.m_camRotAngle, localRotation.eulerAngles.z);
+			localRotation.eulerAngles = new Vector3(localRotation.eulerAngles.x, -(float)this.m_charScript.m_currRoad * this.m_camRotAngle, localRotation.eulerAngles.z);
 			// Yaw turns by m_camRotAngle per road index, eased at deltaTime*4.
-			base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, localRotation, Time.deltaTime * 4f);
+			base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, localRotation, Time.deltaTime * this.m_rotLerpTime);
 		}
 	}
 }
