@@ -27,7 +27,7 @@ public class CoinsTransporter : MonoBehaviour
 		Vector3 position = base.transform.position;
 		// Closes the gap by deltaTime*4 of the remaining distance each frame, about 6.7% at 60
 		// fps.
-		position.y = Mathf.Lerp(position.y, CoinsTransporter.s_movementParent.position.y, Time.deltaTime * 4f);
+		position.y = Mathf.Lerp(position.y, CoinsTransporter.s_movementParent.position.y, Time.deltaTime * CoinsTransporter.m_followLerpTime);
 		base.transform.position = position;
 	}
 }

@@ -9,7 +9,7 @@ public class SoundsManager : MonoBehaviour
 	private void Start()
 	{
 		// Saved settings are 0 to 1; every volume is scaled by 0.3, so 0.5 gives 0.15.
-		GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("MusicVolume", 0.5f) * 0.3f;
+		GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("MusicVolume", 0.5f) * c_maxVolume;
 	}
 
 	public void PlaySound(AudioSource source, AudioClip clip)
@@ -17,8 +17,8 @@ public class SoundsManager : MonoBehaviour
 		// Skipped while the game is paused or slowed; PlaySoundOverrideTime plays regardless.
 		if (!(Time.timeScale != 1f))
 		{
-			float @float = PlayerPrefs.GetFloat("SfxVolume", 0.5f);
-			source.volume = @float * 0.3f;
+			float sfxVolume = PlayerPrefs.GetFloat("SfxVolume", 0.5f);
+			source.volume = sfxVolume * c_maxVolume;
 			source.clip = clip;
 			source.Play();
 		}
@@ -26,8 +26,8 @@ public class SoundsManager : MonoBehaviour
 
 	public void PlaySoundOverrideTime(AudioSource source, AudioClip clip)
 	{
-		float @float = PlayerPrefs.GetFloat("SfxVolume", 0.5f);
-		source.volume = @float * 0.3f;
+		float sfxVolume = PlayerPrefs.GetFloat("SfxVolume", 0.5f);
+		source.volume = sfxVolume * c_maxVolume;
 		source.clip = clip;
 		source.Play();
 	}
@@ -37,14 +37,14 @@ public class SoundsManager : MonoBehaviour
 	/// </summary>
 	private void AdjustMusicVolume(string param)
 	{
-		float result = 0f;
-		float.TryParse(param, out result);
-		result = Mathf.Clamp(result, 0f, 1f);
-		GetComponent<AudioSource>().volume = result * 0.3f;
-		PlayerPrefs.SetFloat("MusicVolume", result);
+		float volume = 0f;
+		float.TryParse(param, out volume);
+		volume = Mathf.Clamp(volume, 0f, 1f);
+		GetComponent<AudioSource>().volume = volume * c_maxVolume;
+		PlayerPrefs.SetFloat("MusicVolume", volume);
 		for (int i = 0; i < m_audioSources.Length; i++)
 		{
-			m_audioSources[i].volume = result * 0.3f;
+			m_audioSources[i].volume = volume * c_maxVolume;
 		}
 	}
 }
