@@ -18,7 +18,7 @@ public class WaterDropTriggerScript : MonoBehaviour {
 		// Index 30 is the splash sound; while it plays, further contacts are ignored to avoid
 		// stacked splashes.
 		if((other.tag == "Character") && (m_charScript.m_rewindStarted == false) && (m_charScript.GetComponent<Rigidbody>().isKinematic == false) &&
-			(m_charScript.m_fxSources[30].GetComponent<AudioSource>().isPlaying == false))	
+			(m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eDropInWater].GetComponent<AudioSource>().isPlaying == false))	
 		{
 			// During the tutorial, touching water rewinds instead of splashing.
 			if(GameManager.s_TutorialPlaying)
@@ -33,7 +33,7 @@ public class WaterDropTriggerScript : MonoBehaviour {
 			
 			m_charScript.m_waterCollidePosition = waterCollidePosition;
 			
-			Camera.main.GetComponent<SoundsManager>().PlaySound(m_charScript.m_fxSources[30].GetComponent<AudioSource>(), m_charScript.m_fxSounds[30]);
+			Camera.main.GetComponent<SoundsManager>().PlaySound(m_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eDropInWater].GetComponent<AudioSource>(), m_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eDropInWater]);
 			
 			m_waterDropParticle.transform.position = waterCollidePosition;
 			
