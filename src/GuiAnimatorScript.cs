@@ -4,7 +4,7 @@ public class GuiAnimatorScript : MonoBehaviour {
 
 
 	public Texture2D[] m_texturesToAnimate;
-	private int m_startIndex;
+	private int m_frameIndex;
 	public float m_stickDelay = 2.0f;
 
 	// Use this for initialization
@@ -24,23 +24,23 @@ public class GuiAnimatorScript : MonoBehaviour {
 		// Re-enabling during the stick delay cancels the pending hide, so the object is not
 		// switched off straight after it restarts.
 		CancelInvoke("Deactivate");
-		m_startIndex = 0;
+		m_frameIndex = 0;
 		GetComponent<GUITexture>().texture = m_texturesToAnimate[0];
 		InvokeRepeating("ProcessUpdate", 0.05f, 0.05f);
 	}
 
 	void ProcessUpdate()
 	{
-		m_startIndex++;
+		m_frameIndex++;
 		// After the last frame the animation stays on screen for m_stickDelay seconds, then the
 		// object deactivates itself.
-		if(m_startIndex >= m_texturesToAnimate.Length)
+		if(m_frameIndex >= m_texturesToAnimate.Length)
 		{
 			CancelInvoke("ProcessUpdate");
 			Invoke("Deactivate", m_stickDelay);
 			return;
 		}
-		GetComponent<GUITexture>().texture =	m_texturesToAnimate[m_startIndex];
+		GetComponent<GUITexture>().texture =	m_texturesToAnimate[m_frameIndex];
 	}
 
 	void Deactivate()

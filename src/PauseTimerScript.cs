@@ -12,7 +12,7 @@ public class PauseTimerScript : MonoBehaviour
 	public AudioClip m_audioClip;
 	public Texture[] m_timerTextures;
 
-	float m_timeSinceEnable = c_pauseTimeCount;
+	float m_enableTime = c_pauseTimeCount;
 
 	// Use this for initialization
 	void Start () 
@@ -30,7 +30,7 @@ public class PauseTimerScript : MonoBehaviour
 	void OnEnable () 
 	{
 		// Real time is used because timeScale is 0 while paused, which would freeze Time.time.
-		m_timeSinceEnable = Time.realtimeSinceStartup;
+		m_enableTime = Time.realtimeSinceStartup;
 		m_oldTime = -1;
 
 		if( m_charScript.m_characterDied )
@@ -41,7 +41,7 @@ public class PauseTimerScript : MonoBehaviour
 	
 	void Update () 
 	{
-		float time = Time.realtimeSinceStartup - m_timeSinceEnable;
+		float time = Time.realtimeSinceStartup - m_enableTime;
 		// At 0 s index 3 % length, then 2, 1; with three textures second zero shows texture 0.
 		int texIndex = Mathf.Abs(c_pauseTimeCount - (int)time) % m_timerTextures.Length;
 		GetComponent<GUITexture>().texture = m_timerTextures[texIndex];
