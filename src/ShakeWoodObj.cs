@@ -7,9 +7,9 @@ public class ShakeWoodObj : MonoBehaviour
 	private void Start()
 	{
 		// The menu uses its own clip name; both clips must exist on the Animation.
-		string text = ((!m_isMenuAnimation) ? "ShakeWoodObj" : "ShakeWoodObjMenu");
+		string clipName = ((!m_isMenuAnimation) ? "ShakeWoodObj" : "ShakeWoodObjMenu");
 		// Starting at a random point in the clip keeps neighbouring objects from swaying in step.
-		GetComponent<Animation>()[text].time = Random.Range(0f, GetComponent<Animation>()[text].length);
-		GetComponent<Animation>().Play(text);
+		GetComponent<Animation>()[clipName].time = Random.Range(0f, GetComponent<Animation>()[clipName].length);
+		GetComponent<Animation>().Play(clipName);
 	}
 }

@@ -47,9 +47,9 @@ public class WorldSelector : MonoBehaviour {
 		{
 			// Index 1 and index 2 stay locked until their unlock flag is non-zero; a locked button
 			// gets no click area and shows its lock texture.
-			bool isCompleteYet = i == 1 && PlayerPrefs.GetInt( "FrozenUnlocked", 0 ) == 0 ||
+			bool isLocked = i == 1 && PlayerPrefs.GetInt( "FrozenUnlocked", 0 ) == 0 ||
 								i == 2 && PlayerPrefs.GetInt( "SunsetUnlocked", 0 ) == 0;
-			if( isCompleteYet == false && GUI.RepeatButton( m_btnRects[i], string.Empty, m_emptyStyle ) )
+			if( isLocked == false && GUI.RepeatButton( m_btnRects[i], string.Empty, m_emptyStyle ) )
 			{
 				GUI.color = new Color( 1, 1, 1, 0.75f );
 				if( Event.current.type == EventType.Used )
@@ -77,7 +77,7 @@ public class WorldSelector : MonoBehaviour {
 				}
 			}
 
-			Texture curTexture = isCompleteYet ? m_lockBtnTextures[i] : m_btnTextures[i];
+			Texture curTexture = isLocked ? m_lockBtnTextures[i] : m_btnTextures[i];
 			GUI.DrawTexture( m_btnRects[i], curTexture );
 			// Alpha is reset after each button so the dimming on a press does not carry over to
 			// the next texture.
