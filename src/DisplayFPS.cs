@@ -31,7 +31,7 @@ public class DisplayFPS : MonoBehaviour
 		// Each frame's rate is scaled by timeScale, so a paused game adds 0 to the average.
 		this.m_accum += (Time.deltaTime > 0f) ? (Time.timeScale / Time.deltaTime) : 0f;
 		this.m_frames++;
-		if ((double)this.m_timeleft <= 0.0)
+		if (this.m_timeleft <= 0.0)
 		{
 			float fps = this.m_accum / this.m_frames;
 			base.GetComponent<GUIText>().text = string.Format("{0:F2} FPS", fps);

@@ -9,6 +9,6 @@ public class DrawLoadingScript : MonoBehaviour
 	/// </summary>
 	private void OnGUI()
 	{
-		GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.m_loadingTexture, ScaleMode.ScaleAndCrop);
+		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.m_loadingTexture, ScaleMode.ScaleAndCrop);
 	}
 }
