@@ -141,7 +141,7 @@ public class BonusItemScript : MonoBehaviour
 
 				// During rewind the newest visibility is popped each frame, and a visible object
 				// becomes collectable again.
-				GetComponent<Renderer>().enabled = (bool)m_stateList[m_stateList.Count - 1];	//Восстановить позиции бонусов
+				GetComponent<Renderer>().enabled = m_stateList[m_stateList.Count - 1];	//Восстановить позиции бонусов
 				if (GetComponent<Renderer>().enabled){															//если объект владется, то его можно подобрать
 					m_destroyed = false;
 				}
@@ -172,7 +172,7 @@ public class BonusItemScript : MonoBehaviour
 					return;
 				}
 				
-				transform.parent.localPosition = (Vector3)m_posList[m_posList.Count - 1];
+				transform.parent.localPosition = m_posList[m_posList.Count - 1];
 				m_posList.RemoveAt(m_posList.Count - 1);
 			}
 			
@@ -239,7 +239,7 @@ public class BonusItemScript : MonoBehaviour
 			//END Управление логикой появления звуков монет - задумка такая коли подбираешь серию монет, звуки меняются
 			
 			s_charScript.m_statsManager.RegisterAction(StatsManager.EStatsAction.ePickCoin);
-            Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[2].GetComponent<AudioSource>(), s_charScript.m_fxSounds[2+s_coinSoundIndex]);
+            Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eCoin1].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eCoin1+s_coinSoundIndex]);
             int mulp = 1;
             // The multiplier is computed but not used below.
             if (PlayerPrefs.GetInt("DoubleCoins", 0) == 1)  //Set the double coin amount from the Character store
@@ -267,7 +267,7 @@ public class BonusItemScript : MonoBehaviour
 		if ( gameObject.tag == "2X" )
 		{
             s_charScript.m_statsManager.RegisterAction(StatsManager.EStatsAction.ePick2X);
-			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[1].GetComponent<AudioSource>(), s_charScript.m_fxSounds[1]);
+			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eBonusPickup].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eBonusPickup]);
 			CharacterScript.s_localMultiplier = 2;
 			GetComponent<Renderer>().enabled = false;
 			s_charScript.RestoreBonusState(0);
@@ -288,7 +288,7 @@ public class BonusItemScript : MonoBehaviour
 		
 		if ( gameObject.tag == "Rewind" ) {
 			s_charScript.m_statsManager.RegisterAction(StatsManager.EStatsAction.ePickRewind);
-			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[1].GetComponent<AudioSource>(), s_charScript.m_fxSounds[1]);
+			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eBonusPickup].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eBonusPickup]);
 			// Rewind pickups are stored across sessions through PlayerPrefs.
 			PlayerPrefs.SetInt("RewindCount", PlayerPrefs.GetInt("RewindCount", 0) + 1);
 			GetComponent<Renderer>().enabled = false;
@@ -308,7 +308,7 @@ public class BonusItemScript : MonoBehaviour
 		if (gameObject.tag == "Helmet")
 		{
 			s_charScript.m_statsManager.RegisterAction(StatsManager.EStatsAction.ePickHelmet);
-			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[1].GetComponent<AudioSource>(), s_charScript.m_fxSounds[1]);
+			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eBonusPickup].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eBonusPickup]);
 			GetComponent<Renderer>().enabled = false;
 			s_charScript.ActivateHelmet();
 			m_destroyed = true;
@@ -337,7 +337,7 @@ public class BonusItemScript : MonoBehaviour
 
 			PlayerPrefs.SetInt("NextDCIndex", index); // Следующий ивент ДЦ бара
 
-			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[1].GetComponent<AudioSource>(), s_charScript.m_fxSounds[1]); // звук подмета
+			Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eBonusPickup].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eBonusPickup]); // звук подмета
 
 			GetComponent<Renderer>().enabled = false;
 			m_destroyed = true;
