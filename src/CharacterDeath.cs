@@ -138,33 +138,33 @@ public class CharacterDeath : MonoBehaviour
             else
             {
                 
-                // The force stays 0 here; an untagged or other tag plays no sound and dies with
+                // The delay stays 0 here; an untagged or other tag plays no sound and dies with
                 // both flags false.
-                float roadLightForce = 0.0f;
-                bool useForceMultiplayer = false;
+                float gameOverDelay = 0.0f;
+                bool charForward = false;
                 bool fall = false;
                 switch (gameObject.tag)
                 {
                     case "ShortObstacle":                        
-                        useForceMultiplayer = true;
+                        charForward = true;
                         fall = false;
-                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[34].GetComponent<AudioSource>(), s_charScript.m_fxSounds[34]);
+                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eLowObsDeath].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eLowObsDeath]);
                         break;
                     case "MedObstacle":
                         
-                        useForceMultiplayer = false;
+                        charForward = false;
                         fall = false;
-                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[36].GetComponent<AudioSource>(), s_charScript.m_fxSounds[36]);
+                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eMedObsDeath].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eMedObsDeath]);
                         break;
                     case "HoleObstacle":
                         
-                        useForceMultiplayer = false;
+                        charForward = false;
                         fall = true;
-                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[36].GetComponent<AudioSource>(), s_charScript.m_fxSounds[36]);
+                        Camera.main.GetComponent<SoundsManager>().PlaySound(s_charScript.m_fxSources[(int)CharacterScript.EFXSounds.eMedObsDeath].GetComponent<AudioSource>(), s_charScript.m_fxSounds[(int)CharacterScript.EFXSounds.eMedObsDeath]);
                         break;
                 }
 
-                s_charScript.CharacterDie(useForceMultiplayer, fall, roadLightForce);
+                s_charScript.CharacterDie(charForward, fall, gameOverDelay);
             }
         }
     }
