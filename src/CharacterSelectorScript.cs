@@ -70,24 +70,23 @@ public class CharacterSelectorScript : MonoBehaviour
 	private void OnEnable()
 	{
 		this.m_currSelIdx = new int[3];
-		this.m_currSelIdx[0] = PlayerPrefs.GetInt("SelectedCharacter", 0);
-		this.m_currSelIdx[1] = PlayerPrefs.GetInt("SelectedKite", 0);
-		this.m_currSelIdx[2] = PlayerPrefs.GetInt("SelectedBoard", 0);
+		this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eCharacters] = PlayerPrefs.GetInt("SelectedCharacter", 0);
+		this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eKites] = PlayerPrefs.GetInt("SelectedKite", 0);
+		this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eBoards] = PlayerPrefs.GetInt("SelectedBoard", 0);
 		// Characters are reparented under the sibling "Characters" node so their local positions
 		// below are relative to it.
-		Transform transform = base.transform.parent.FindChild("Characters");
+		Transform charactersParent = base.transform.parent.FindChild("Characters");
 		Transform[] characters = this.m_characters;
 		for (int i = 0; i < characters.Length; i++)
 		{
-			Transform transform2 = characters[i];
-			transform2.parent = transform;
+			characters[i].parent = charactersParent;
 		}
 		for (int j = 0; j < this.m_characters.Length; j++)
 		{
 			Vector3 charPos = this.m_charPos;
 			// Item j sits at its base x minus selection times spacing; with base 2, index 3 and
 			// offset 1.5 it lands at -2.5.
-			charPos.x = this.m_charPositions[j] - (float)this.m_currSelIdx[0] * this.m_posOffsets[0];
+			charPos.x = this.m_charPositions[j] - this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eCharacters] * this.m_posOffsets[(int)CharacterSelectorScript.ERoom.eCharacters];
 			this.m_characters[j].localPosition = charPos;
 			Quaternion localRotation = this.m_characters[j].localRotation;
 			localRotation.eulerAngles = new Vector3(0f, 180f, 0f);
@@ -96,14 +95,14 @@ public class CharacterSelectorScript : MonoBehaviour
 		for (int k = 0; k < this.m_kites.Length; k++)
 		{
 			Vector3 localPosition = this.m_kites[k].localPosition;
-			localPosition.x = this.m_kitePositions[k] - (float)this.m_currSelIdx[1] * this.m_posOffsets[1];
+			localPosition.x = this.m_kitePositions[k] - this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eKites] * this.m_posOffsets[(int)CharacterSelectorScript.ERoom.eKites];
 			this.m_kites[k].localPosition = localPosition;
 		}
 		for (int l = 0; l < this.m_boards.Length; l++)
 		{
-			Vector3 localPosition2 = this.m_boards[l].localPosition;
-			localPosition2.x = this.m_boardPositions[l] - (float)this.m_currSelIdx[2] * this.m_posOffsets[2];
-			this.m_boards[l].localPosition = localPosition2;
+			Vector3 localPosition = this.m_boards[l].localPosition;
+			localPosition.x = this.m_boardPositions[l] - this.m_currSelIdx[(int)CharacterSelectorScript.ERoom.eBoards] * this.m_posOffsets[(int)CharacterSelectorScript.ERoom.eBoards];
+			this.m_boards[l].localPosition = localPosition;
 		}
 		this.m_switchAnimStarted = false;
 		this.m_animTime = 0f;
@@ -143,9 +142,9 @@ public class CharacterSelectorScript : MonoBehaviour
 
 	public void GoRight()
 	{
-		Transform[] array = (this.m_selectedRoom != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedRoom != CharacterSelectorScript.ERoom.eKites) ? this.m_boards : this.m_kites) : this.m_characters;
+		Transform[] roomItems = (this.m_selectedRoom != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedRoom != CharacterSelectorScript.ERoom.eKites) ? this.m_boards : this.m_kites) : this.m_characters;
 		// Stops at the last item of the current room's array.
-		if (this.m_currSelIdx[(int)this.m_selectedRoom] == array.Length - 1)
+		if (this.m_currSelIdx[(int)this.m_selectedRoom] == roomItems.Length - 1)
 		{
 			return;
 		}
@@ -191,25 +190,25 @@ public class CharacterSelectorScript : MonoBehaviour
 			return;
 		}
 		// Animates the room the switch started in, which may differ from the room now shown.
-		Transform[] array = (this.m_selectedBefore != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedBefore != CharacterSelectorScript.ERoom.eKites) ? this.m_boards : this.m_kites) : this.m_characters;
-		float num = Time.deltaTime * this.m_animSpeed;
-		for (int i = 0; i < array.Length; i++)
+		Transform[] roomItems = (this.m_selectedBefore != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedBefore != CharacterSelectorScript.ERoom.eKites) ? this.m_boards : this.m_kites) : this.m_characters;
+		float step = Time.deltaTime * this.m_animSpeed;
+		for (int i = 0; i < roomItems.Length; i++)
 		{
-			Vector3 localPosition = array[i].localPosition;
-			localPosition.x += ((this.m_currDirection != CharacterSelectorScript.ESwitchDirection.eSwitchLeft) ? num : (-num));
-			array[i].localPosition = localPosition;
+			Vector3 localPosition = roomItems[i].localPosition;
+			localPosition.x += ((this.m_currDirection != CharacterSelectorScript.ESwitchDirection.eSwitchLeft) ? step : (-step));
+			roomItems[i].localPosition = localPosition;
 		}
-		this.m_animTime += num;
+		this.m_animTime += step;
 		// A slide ends once the distance moved reaches one item spacing; positions are then
 		// snapped to exact values to drop frame-step overshoot.
 		if (this.m_animTime >= this.m_posOffsets[(int)this.m_selectedBefore])
 		{
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < roomItems.Length; j++)
 			{
-				Vector3 localPosition2 = array[j].localPosition;
-				float num2 = (this.m_selectedBefore != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedBefore != CharacterSelectorScript.ERoom.eKites) ? this.m_boardPositions[j] : this.m_kitePositions[j]) : this.m_charPositions[j];
-				localPosition2.x = num2 - (float)this.m_currSelIdx[(int)this.m_selectedBefore] * this.m_posOffsets[(int)this.m_selectedBefore];
-				array[j].localPosition = localPosition2;
+				Vector3 localPosition = roomItems[j].localPosition;
+				float baseX = (this.m_selectedBefore != CharacterSelectorScript.ERoom.eCharacters) ? ((this.m_selectedBefore != CharacterSelectorScript.ERoom.eKites) ? this.m_boardPositions[j] : this.m_kitePositions[j]) : this.m_charPositions[j];
+				localPosition.x = baseX - this.m_currSelIdx[(int)this.m_selectedBefore] * this.m_posOffsets[(int)this.m_selectedBefore];
+				roomItems[j].localPosition = localPosition;
 			}
 			this.m_switchAnimStarted = false;
 			this.m_animTime = 0f;
