@@ -121,7 +121,7 @@ public class SettingsGUI : MonoBehaviour
                     // PauseGUI it carries.
                     enabled = false;
                 }
-                else if (Application.loadedLevel == 0)
+                else if (Application.loadedLevel == (int)GameConstants.eLEVELS_NUMBER.MAIN_MENU)
                 {
                     // With no parent, this is only valid in scene 0, where "MenuObjects" is
                     // expected to exist.
@@ -152,7 +152,7 @@ public class SettingsGUI : MonoBehaviour
 				}
 				enabled = false;
 			}
-			else if (Application.loadedLevel == 0)
+			else if (Application.loadedLevel == (int)GameConstants.eLEVELS_NUMBER.MAIN_MENU)
 			{
 				MenuInputScript menuScript = GameObject.Find("MenuObjects").GetComponent<MenuInputScript>();
 				menuScript.EnableInput();
